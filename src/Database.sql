@@ -1,0 +1,13 @@
+CREATE TABLE Teams (Id INTEGER, TeamName TEXT, TeamShortName TEXT, GroupName TEXT, Points INTEGER, GoalsFor INTEGER, GoalsAgainst INTEGER);
+CREATE TABLE Player (CurrentTeam TEXT, TournamentStage INTEGER, GameType TEXT);
+CREATE TABLE GroupMatches (GroupName TEXT, MatchLevel INTEGER, Side1 TEXT, Side2 TEXT, Goals1 INTEGER, Goals2 INTEGER);
+CREATE TABLE KnockOutTeams (TeamName TEXT, State1 TEXT, State2 TEXT, State3 TEXT, State4 TEXT, State5 TEXT);
+CREATE TABLE KnockOutMatches (MatchNumber INTEGER, MatchLevel INTEGER, Team1 TEXT, Team2 TEXT, Goals1 INTEGER, Goals2 INTEGER);
+CREATE TABLE indoor_penalty_statistics (MatchesWon INTEGER, MatchesLost INTEGER, GoalsFor INTEGER, GoalsAgainst INTEGER, TotalShotsFor INTEGER, TotalShotsAgainst INTEGER);
+CREATE TABLE indoor_freekick_statistics (MatchesWon INTEGER, MatchesLost INTEGER, GoalsFor INTEGER, GoalsAgainst INTEGER, TotalShotsFor INTEGER, TotalShotsAgainst INTEGER);
+CREATE TABLE outdoor_penalty_statistics (MatchesWon INTEGER, MatchesLost INTEGER, GoalsFor INTEGER, GoalsAgainst INTEGER, TotalShotsFor INTEGER, TotalShotsAgainst INTEGER);
+CREATE TABLE outdoor_freekick_statistics (MatchesWon INTEGER, MatchesLost INTEGER, GoalsFor INTEGER, GoalsAgainst INTEGER, TotalShotsFor INTEGER, TotalShotsAgainst INTEGER);
+INSERT INTO indoor_penalty_statistics VALUES (0, 0, 0, 0, 0, 0);
+INSERT INTO indoor_freekick_statistics VALUES (0, 0, 0, 0, 0, 0);
+INSERT INTO outdoor_penalty_statistics VALUES (0, 0, 0, 0, 0, 0);
+INSERT INTO outdoor_freekick_statistics VALUES (0, 0, 0, 0, 0, 0);
