@@ -23,7 +23,12 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && mDestroyed); }
 		public override int GetHashCode() { return mId; }
 
-		static bool IsNull(Object o) { return (object)o == null || o.mDestroyed; }
+		static bool IsNull(Object o)
+		{
+			if ((object)o == null || o.mDestroyed) return true;
+			var c = o as Component;
+			return (object)c != null && (object)c.mGameObject != null && c.mGameObject.mDestroyed;
+		}
 		public static bool operator ==(Object a, Object b)
 		{
 			bool an = IsNull(a), bn = IsNull(b);
