@@ -968,9 +968,9 @@ public class ArcadeScript : MonoBehaviour
             Destroy(BarrageContainer);
 
         }
-        // A new container is created on every turn. It stays inactive until other code enables it.
+        // A new container is created on every turn.
         BarrageContainer = (GameObject)Instantiate(BarrageContainerPrefab);
-        BarrageContainer.SetActive(false);
+        BarrageContainer.SetActive(true);
 
         InitialBarrageContainerPosition = BarrageContainer.transform.position;
         InitialBarrageContainerRotation = BarrageContainer.transform.rotation;

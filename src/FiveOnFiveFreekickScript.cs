@@ -622,13 +622,13 @@ public class FiveonFiveFreekickScript : MonoBehaviour
             // The child names are built from the height string, so they must match what
             // LoadCharacterPrefabs instantiated, for example "PlayerKickerP85(Clone)".
             EZReplayManager.get.mark4Recording( PlayerKicker, "PlayerKickerP" + PlayerKickerHeight + "(Clone)", ChildIdentificationMode.IDENTIFY_BY_NAME );
-            EZReplayManager.get.mark4Recording( AIFreeKickGK, GameProperties.locationType + "_penaltyAIGK(Clone)", ChildIdentificationMode.IDENTIFY_BY_NAME );
+            EZReplayManager.get.mark4Recording( AIFreeKickGK, GameProperties.locationType + "_freekickAIGK(Clone)", ChildIdentificationMode.IDENTIFY_BY_NAME );
             EZReplayManager.get.mark4Recording( Ball );
         }
         else if ( CurrentTurn == "GK" )
         {
             EZReplayManager.get.mark4Recording( AIKicker, "AIKickerP" + AIKickerHeight + "(Clone)", ChildIdentificationMode.IDENTIFY_BY_NAME );
-            EZReplayManager.get.mark4Recording( PlayerFreeKickGK, GameProperties.locationType + "_penaltyPlayerGK(Clone)", ChildIdentificationMode.IDENTIFY_BY_NAME );
+            EZReplayManager.get.mark4Recording( PlayerFreeKickGK, GameProperties.locationType + "_freekickPlayerGK(Clone)", ChildIdentificationMode.IDENTIFY_BY_NAME );
             EZReplayManager.get.mark4Recording( Ball );
             // The AI's shot is started only after its recording marks are set, so the replay
             // captures the whole kick.
