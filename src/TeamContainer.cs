@@ -54,7 +54,7 @@ public static class TeamContainer
         { "Canada", new Team(id : 27, appName : "Canada", fullName : "CAN", continentId : 3, strength : 13, host : false, new ContinentForAppearance("Euro2", new List<string> {"SemiBlack", "SemiWhite"}, new List<string>{"BlackHair", "BrownHair", "GrayHair"}))},
 
         { "Saudi Arabia", new Team(id : 28, appName : "Saudi Arabia", fullName : "KSA", continentId : 3, strength : 23, host : false, new ContinentForAppearance("Mix", new List<string> {"Black", "SemiBlack", "SemiWhite"}, new List<string>{"BlackHair", "BrownHair", "GrayHair"}))},
-        { "Qatar", new Team(id : 29, appName : "Qatar", fullName : "QAT", continentId : 3, strength : 12, host : true, new ContinentForAppearance("Mix", new List<string> {"Black", "SemiBlack", "SemiWhite"}, new List<string>{"BlackHair", "BrownHair", "GrayHair"}))},
+        { "Qatar", new Team(id : 29, appName : "Qatar", fullName : "QAT", continentId : 3, strength : 12, host : false, new ContinentForAppearance("Mix", new List<string> {"Black", "SemiBlack", "SemiWhite"}, new List<string>{"BlackHair", "BrownHair", "GrayHair"}))},
         { "UAE", new Team(id : 30, appName : "UAE", fullName : "UAE", continentId : 3, strength : 10, host : false, new ContinentForAppearance("Mix", new List<string> {"Black", "SemiBlack", "SemiWhite"}, new List<string>{"BlackHair", "BrownHair", "GrayHair"}))},
 
         { "Croatia", new Team(id : 31, appName : "Croatia", fullName : "CRO", continentId : 4, strength : 55, host : true, new ContinentForAppearance("Euro2", new List<string> {"SemiBlack", "SemiWhite"}, new List<string>{"BlackHair", "BrownHair", "GrayHair"}))},
