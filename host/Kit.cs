@@ -76,7 +76,7 @@ public static class Kit
 		return "no button showing " + text + " here";
 	}
 
-	/// <summary>Moves the slider held in Script.field to value; the slider tells what it is wired to.</summary>
+	/// <summary>Presses the slider held in Script.field, moves it to value and lets go; the slider tells what it is wired to.</summary>
 	public static string Slide(string field, float value)
 	{
 		string[] p = field.Split('.');
@@ -86,7 +86,9 @@ public static class Kit
 			FieldInfo f = mb.GetType().GetField(p[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			var s = f == null ? null : f.GetValue(mb) as UISlider;
 			if (s == null || !s.gameObject.activeInHierarchy) continue;
+			s.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			try { s.value = value; } catch (Exception e) { EngineLoop.LogException(e); }
+			s.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			return "";
 		}
 		return "no slider " + field + " here";

@@ -25,7 +25,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>The database object each scene that reads the tournament holds.</summary>
-	static SimpleSQL.SimpleSQLManager Database() { return Kit.Add<SimpleSQL.SimpleSQLManager>("DBManager"); }
+	internal static SimpleSQL.SimpleSQLManager Database() { return Kit.Add<SimpleSQL.SimpleSQLManager>("DBManager"); }
 
 	/// <summary>The back key's handler and its click sound, with the popups it closes first.</summary>
 	static BackButtonScript Back(GameObject continuePopup = null, GameObject tournamentPopup = null)
@@ -64,7 +64,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>The options panel (the pause panel in a match): sliders, tips, credits and the match's buttons.</summary>
-	static OptionsScript Options(GameObject parent, GameObject controller, GameObject credits)
+	internal static OptionsScript Options(GameObject parent, GameObject controller, GameObject credits)
 	{
 		OptionsScript o = Kit.Add<OptionsScript>("OptionsPanel", parent, false);
 		o.mSceneController = controller;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's animation. Animator: holds its parameters; a trigger (or Play) that the host's
 // prefab maps to a state holds that state for the length given, then returns to the default state.
-// Legacy Animation: clips of curves built at run time, sampled onto the transforms over game time,
-// with their events sent as messages.
+// Legacy Animation: clips of curves built at run time, sampled onto the transforms (and a camera's
+// field of view) over game time, with their events sent as messages.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -281,6 +281,7 @@ namespace UnityEngine
 				foreach (var b in g)
 				{
 					float v = b.Curve.Evaluate(t);
+					if (b.Type == typeof(Camera) && b.Property == "field of view" && target.GetComponent<Camera>() != null) { target.GetComponent<Camera>().fieldOfView = v; continue; }
 					string[] p = b.Property.Replace("m_Local", "local").Replace("Position", "Position").Split('.');
 					if (p.Length < 2) continue;
 					int i = "xyzw".IndexOf(p[1][0]);

@@ -260,7 +260,7 @@ namespace UnityEngine
 					float t; int hitAxis;
 					if (!SegmentHits(grown, startCenter, move, out t, out hitAxis)) continue;
 					touching.Add(other);
-					if (!mine.isTrigger && !other.isTrigger && !body.isKinematic && t < first && !grown.Contains(startCenter)) { first = t; blocker = other; blockerOwn = mine; axis = hitAxis; }
+					if (!mine.isTrigger && !other.isTrigger && !body.isKinematic && t < first && !Inside(grown, startCenter)) { first = t; blocker = other; blockerOwn = mine; axis = hitAxis; }
 				}
 			}
 			if (blocker != null)
@@ -305,13 +305,20 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++)
 			{
 				if (Mathf.Abs(move[i]) < 1e-9f) { if (start[i] < lo[i] || start[i] > hi[i]) return false; continue; }
+				if (move[i] > 0f ? start[i] >= hi[i] - 1e-5f : start[i] <= lo[i] + 1e-5f) return false;
 				float t1 = (lo[i] - start[i]) / move[i], t2 = (hi[i] - start[i]) / move[i];
 				if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
-				if (t1 > tmin) { tmin = t1; axis = i; }
+				if (t1 >= tmin) { tmin = t1; axis = i; }
 				tmax = Mathf.Min(tmax, t2);
 				if (tmin > tmax) return false;
 			}
 			t = tmin;
+			return true;
+		}
+		/// <summary>Strictly inside: a body resting on a face is not, so it stays blocked by it.</summary>
+		static bool Inside(Bounds box, Vector3 p)
+		{
+			for (int i = 0; i < 3; i++) if (p[i] <= box.min[i] + 1e-5f || p[i] >= box.max[i] - 1e-5f) return false;
 			return true;
 		}
 	}
