@@ -9,7 +9,7 @@ using Xunit;
 public class PenaltyTests
 {
 	// From the ball's screen point (640, 173): up to the middle of the goal, and far wide of the right post.
-	const string Goal = "swipe 640 173 560 480", Wide = "swipe 640 173 100 425";
+	internal const string Goal = "swipe 640 173 560 480", Wide = "swipe 640 173 100 425";
 
 	class Stats { public int MatchesWon { get; set; } public int MatchesLost { get; set; } public int GoalsFor { get; set; } public int GoalsAgainst { get; set; } }
 

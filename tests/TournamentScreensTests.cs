@@ -25,7 +25,7 @@ public class TournamentScreensTests
 	static List<string>[] Official() { return GroupContainer.mGroupDictionary.Values.Select(g => g.mTeams.Select(t => t.mName).ToList()).ToArray(); }
 
 	/// <summary>A cup saved at stage with the official draw and the rows given, read back by a new start.</summary>
-	static void Saved(string team, int stage, Action<SimpleSQLManager> rows)
+	internal static void Saved(string team, int stage, Action<SimpleSQLManager> rows)
 	{
 		string data = Play.Boot();
 		Play.Do("wait 5");
@@ -42,8 +42,8 @@ public class TournamentScreensTests
 		db.Execute("UPDATE Teams SET Points = ?, GoalsFor = ?, GoalsAgainst = ? WHERE TeamName = ?", points, goalsFor, goalsAgainst, team);
 	}
 
-	/// <summary>The knockout rows of the official groups' first two, each match up to stage won 2-1 by its first side.</summary>
-	static void Bracket(SimpleSQLManager db, int stage)
+	/// <summary>The knockout rows of the official groups' first two, each match up to stage won 2-1 by its first side, numbered as the result panel stores them.</summary>
+	internal static void Bracket(SimpleSQLManager db, int stage)
 	{
 		var at = new Dictionary<string, string>();
 		foreach (Group g in GroupContainer.mGroupDictionary.Values)
@@ -58,7 +58,7 @@ public class TournamentScreensTests
 			foreach (DBKnockOutMatch m in KnockOutMatchContainer.mKnockOutMatchList.Where(m => m.MatchLevel == level))
 			{
 				string w = at[m.Team1], l = at[m.Team2], won = "Winner of Match " + m.MatchNumber, lost = level == 6 ? "Loser of Match " + m.MatchNumber : "Eliminated";
-				db.Execute("INSERT INTO KnockOutMatches VALUES(?,?,?,?,2,1)", m.MatchNumber, level, w, l);
+				db.Execute("INSERT INTO KnockOutMatches VALUES(?,?,?,?,2,1)", m.MatchNumber - 1, level, w, l);
 				db.Execute("UPDATE KnockOutTeams SET State" + (level - 2) + " = CASE TeamName WHEN ? THEN ? ELSE ? END WHERE TeamName IN (?,?)", w, won, lost, w, l);
 				next[won] = w;
 				next[lost] = l;
