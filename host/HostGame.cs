@@ -58,10 +58,12 @@ public static class HostGame
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 	static string After(string reply) { if (reply.Length == 0) EngineLoop.Wait(AfterInput); return reply; }
 
-	/// <summary>The scene, the text of its active labels and the buttons that can be pressed.</summary>
+	/// <summary>The scene, the text of its active labels, the buttons that can be pressed and where the ball is on screen.</summary>
 	public static string Show()
 	{
 		var labels = UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => !string.IsNullOrEmpty(l.text)).Select(l => l.name + "=" + l.text.Replace("\n", " "));
-		return "scene: " + Application.loadedLevelName + "\nlabels: " + string.Join(" | ", labels) + "\nbuttons: " + string.Join(" ", Kit.ActiveButtons());
+		GameObject ball = GameObject.Find("ball");
+		Vector3 p = ball != null && Camera.main != null ? Camera.main.WorldToScreenPoint(ball.transform.position) : Vector3.zero;
+		return "scene: " + Application.loadedLevelName + "\nlabels: " + string.Join(" | ", labels) + "\nbuttons: " + string.Join(" ", Kit.ActiveButtons()) + (p.z > 0f ? string.Format(CultureInfo.InvariantCulture, "\nball on screen: {0:F0} {1:F0}", p.x, p.y) : "");
 	}
 }

@@ -16,8 +16,7 @@ public class ArcadeHudScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Balls stay in the range 0 to 3. A gain while already at 3 falls through to the else branch
-	/// and removes a ball instead.
+	/// Balls stay in the range 0 to 3. A gain while already at 3 changes nothing.
 	/// </summary>
 	public void updateBalls(bool bIncreased) {
 		if(bIncreased && mBalls <3) {
@@ -26,7 +25,7 @@ public class ArcadeHudScript : MonoBehaviour {
 			// mBalls-1.
 			mScoreIndicatorList[mBalls-1].transform.Find("BallTexture").gameObject.SetActive(true);
 		}
-		else {
+		else if(!bIncreased) {
 			if(mBalls >0) { 
 				mBalls--;
 				mScoreIndicatorList[mBalls].transform.Find("BallTexture").gameObject.SetActive(false);

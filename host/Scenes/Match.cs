@@ -321,7 +321,7 @@ public static class Match
 		ic.mMissIndicator = Indicator("MissIndicator", ic.gameObject, "MISSED!");
 		ic.mLastBallIndicator = Indicator("LastBallIndicator", ic.gameObject, "LAST BALL!");
 		ic.mScoreIndicator = Indicator("ScoreIndicator", ic.gameObject, "");
-		ic.mScoreIndicatorLabel = ic.mScoreIndicator.GetComponentInChildren<UILabel>();
+		ic.mScoreIndicatorLabel = ic.mScoreIndicator.GetComponentsInChildren<UILabel>(true)[0];
 		ic.mScoreIndicatorTexture = Kit.Add<UITexture>("Texture", ic.mScoreIndicator);
 		bc.mIndicatorController = ic; Set(c, "mIndicatorController", ic);
 

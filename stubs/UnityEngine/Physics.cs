@@ -260,7 +260,7 @@ namespace UnityEngine
 					float t; int hitAxis;
 					if (!SegmentHits(grown, startCenter, move, out t, out hitAxis)) continue;
 					touching.Add(other);
-					if (!mine.isTrigger && !other.isTrigger && !body.isKinematic && t < first && !Inside(grown, startCenter)) { first = t; blocker = other; blockerOwn = mine; axis = hitAxis; }
+					if (!mine.isTrigger && !other.isTrigger && !body.isKinematic && t < first && hitAxis >= 0) { first = t; blocker = other; blockerOwn = mine; axis = hitAxis; }
 				}
 			}
 			if (blocker != null)
@@ -296,10 +296,11 @@ namespace UnityEngine
 			body.mTouching.UnionWith(touching);
 		}
 
-		/// <summary>Whether the segment from start along move meets the box, at which fraction and through which face's axis.</summary>
+		/// <summary>Whether the segment from start along move meets the box, at which fraction and through which face's axis
+		/// (-1 when it starts within the box or slides along a face, so that nothing blocks it).</summary>
 		static bool SegmentHits(Bounds box, Vector3 start, Vector3 move, out float t, out int axis)
 		{
-			t = 0f; axis = 1;
+			t = 0f; axis = -1;
 			float tmin = 0f, tmax = 1f;
 			Vector3 lo = box.min, hi = box.max;
 			for (int i = 0; i < 3; i++)
@@ -308,17 +309,11 @@ namespace UnityEngine
 				if (move[i] > 0f ? start[i] >= hi[i] - 1e-5f : start[i] <= lo[i] + 1e-5f) return false;
 				float t1 = (lo[i] - start[i]) / move[i], t2 = (hi[i] - start[i]) / move[i];
 				if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
-				if (t1 >= tmin) { tmin = t1; axis = i; }
+				if (t1 >= tmin || (axis < 0 && t1 * Mathf.Abs(move[i]) > -1e-5f)) { tmin = Mathf.Max(tmin, t1); axis = i; }
 				tmax = Mathf.Min(tmax, t2);
 				if (tmin > tmax) return false;
 			}
 			t = tmin;
-			return true;
-		}
-		/// <summary>Strictly inside: a body resting on a face is not, so it stays blocked by it.</summary>
-		static bool Inside(Bounds box, Vector3 p)
-		{
-			for (int i = 0; i < 3; i++) if (p[i] <= box.min[i] + 1e-5f || p[i] >= box.max[i] - 1e-5f) return false;
 			return true;
 		}
 	}
