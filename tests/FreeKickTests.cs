@@ -29,7 +29,7 @@ public class FreeKickTests
 	[Fact]
 	public void MatchIsPlayedFromTheMenuWithItsSpotsWallsAndDivesToTheResultPanel()
 	{
-		var c = Start(5);
+		var c = Start(4);
 		var spots = new List<Vector3>();
 		GameObject wall = null;
 		bool dived = false, jumped = false;

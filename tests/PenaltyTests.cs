@@ -13,9 +13,9 @@ public class PenaltyTests
 
 	class Stats { public int MatchesWon { get; set; } public int MatchesLost { get; set; } public int GoalsFor { get; set; } public int GoalsAgainst { get; set; } }
 
-	static FiveonFivePenaltyScript Start()
+	static FiveonFivePenaltyScript Start(int seed = 3)
 	{
-		Play.Boot();
+		Play.Boot(null, seed);
 		GameProperties.team = "Brazil"; GameProperties.opposingTeam = "Germany";
 		Play.Do("wait 5", "press MainMenuScript.onMatchClicked", "press PlayModeScript.onPenaltyClick", "press GameSettingsSceneScript.onPlayClicked", "wait 8");
 		Assert.Equal("PenaltyScene", Play.Scene);

@@ -50,7 +50,7 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float d;
-			if (!bounds.IntersectRay(ray, out d) || d > distance) return false;
+			if (bounds.Contains(ray.origin) || !bounds.IntersectRay(ray, out d) || d > distance) return false;
 			hit = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d) };
 			return true;
 		}
