@@ -8,14 +8,7 @@ using Xunit;
 
 public class FreeKickTests
 {
-	static FiveonFiveFreekickScript Start(int seed = 1)
-	{
-		Play.Boot(null, seed);
-		GameProperties.team = "Brazil"; GameProperties.opposingTeam = "Germany";
-		Play.Do("wait 5", "press MainMenuScript.onMatchClicked", "press PlayModeScript.onFreeKickClick", "press GameSettingsSceneScript.onPlayClicked", "wait 8");
-		Assert.Equal("FreeKickScene", Play.Scene);
-		return Play.Find<FiveonFiveFreekickScript>();
-	}
+	static FiveonFiveFreekickScript Start(int seed = 1) { return Play.Match<FiveonFiveFreekickScript>("onFreeKickClick", "FreeKickScene", seed); }
 
 	static FieldInfo Field(string name) { return typeof(FiveonFiveFreekickScript).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic); }
 	static string Screen(string command, params Vector3[] world)

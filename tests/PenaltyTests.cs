@@ -13,14 +13,7 @@ public class PenaltyTests
 
 	class Stats { public int MatchesWon { get; set; } public int MatchesLost { get; set; } public int GoalsFor { get; set; } public int GoalsAgainst { get; set; } }
 
-	static FiveonFivePenaltyScript Start(int seed = 3)
-	{
-		Play.Boot(null, seed);
-		GameProperties.team = "Brazil"; GameProperties.opposingTeam = "Germany";
-		Play.Do("wait 5", "press MainMenuScript.onMatchClicked", "press PlayModeScript.onPenaltyClick", "press GameSettingsSceneScript.onPlayClicked", "wait 8");
-		Assert.Equal("PenaltyScene", Play.Scene);
-		return Play.Find<FiveonFivePenaltyScript>();
-	}
+	static FiveonFivePenaltyScript Start(int seed = 3) { return Play.Match<FiveonFivePenaltyScript>("onPenaltyClick", "PenaltyScene", seed); }
 
 	static T Private<T>(object o, string field) { return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
 	static string Tap(Vector3 world) { Vector3 s = Camera.main.WorldToScreenPoint(world); return string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", s.x, s.y); }

@@ -31,6 +31,16 @@ public static class Play
 		}
 	}
 
+	/// <summary>A 5on5 match of Brazil against Germany, opened from the menu with that kick's button, its intro over.</summary>
+	public static T Match<T>(string kick, string scene, int seed) where T : UnityEngine.Object
+	{
+		Boot(null, seed);
+		GameProperties.team = "Brazil"; GameProperties.opposingTeam = "Germany";
+		Do("wait 5", "press MainMenuScript.onMatchClicked", "press PlayModeScript." + kick, "press GameSettingsSceneScript.onPlayClicked", "wait 8");
+		Assert.Equal(scene, Scene);
+		return Find<T>();
+	}
+
 	public static string Scene { get { return Application.loadedLevelName; } }
 	public static void NoErrors() { Assert.Empty(EngineLoop.Errors.Select(e => e.ToString())); }
 	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
