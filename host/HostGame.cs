@@ -17,7 +17,6 @@ public static class HostGame
 	{
 		EngineLoop.Reset();
 		if (dataPath != null) Application.persistentDataPath = dataPath;
-		Kit.Reset();
 		Scenes.Register();
 		EngineLoop.LoadNow(EngineLoop.LevelNames[0]);
 	}

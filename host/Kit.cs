@@ -8,8 +8,6 @@ using UnityEngine;
 
 public static class Kit
 {
-	public static void Reset() { }
-
 	public static GameObject Obj(string name, GameObject parent = null, bool active = true)
 	{
 		var go = new GameObject(name);

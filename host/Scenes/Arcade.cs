@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static partial void ArcadeScenes() { Add("ArcadeScene", Arcade); Add("PracticeScene", Practice); }
+	static void ArcadeScenes() { Add("ArcadeScene", Arcade); Add("PracticeScene", Practice); }
 
 	static void Practice() { Match.Prefabs(); FreeKickParts(Kit.Add<PracticeScript>("PracticeController")); }
 

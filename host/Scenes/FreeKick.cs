@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static partial void FreeKickScenes() { Add("FreeKickScene", FreeKick); }
+	static void FreeKickScenes() { Add("FreeKickScene", FreeKick); }
 
 	static void FreeKick()
 	{

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	static partial void PenaltyScenes() { Add("PenaltyScene", Penalty); }
+	static void PenaltyScenes() { Add("PenaltyScene", Penalty); }
 
 	static void Penalty()
 	{

@@ -1,5 +1,5 @@
-// The scenes in build order, each built by the host as its scene file would hold it. Scenes that hold
-// no script of this project load empty.
+// The scenes in build order, each built by the host as its scene file would hold it (the match and
+// tournament scenes in their own files). Scenes that hold no script of this project load empty.
 using System;
 using UnityEngine;
 
@@ -15,7 +15,10 @@ public static partial class Scenes
 		Add("PlayModeScene", PlayMode);
 		Add("TournamentContinueScene", TournamentContinue);
 		foreach (string empty in new[] { "TutorialScene", "FieldSelectScene", "PracticeFieldSelectScene", "VersusScene" }) Add(empty, () => { });
-		AddLater();
+		TournamentScenes();
+		PenaltyScenes();
+		FreeKickScenes();
+		ArcadeScenes();
 	}
 
 	static void Add(string name, Action builder)

@@ -8,7 +8,7 @@ public static partial class Scenes
 {
 	static readonly string[] Fields = { "Futsal06Night", "Futsal05Night", "Futsal04Day", "Futsal04Night", "Futsal03Day", "Futsal03Night", "Futsal01Night", "Futsal02Night" };
 
-	static partial void TournamentScenes()
+	static void TournamentScenes()
 	{
 		Add("TeamSelectScene", TeamSelect);
 		Add("GameSettingsScene", GameSettings);
