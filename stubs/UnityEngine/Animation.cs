@@ -21,7 +21,6 @@ namespace UnityEngine
 		public bool IsName(string name) { return Animator.StringToHash(name) == nameHash || Animator.StringToHash("Base Layer." + name) == nameHash; }
 	}
 
-	public class RuntimeAnimatorController : Object { }
 	public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
 
 	public class Animator : Behaviour
@@ -35,8 +34,6 @@ namespace UnityEngine
 		float mElapsed;
 
 		public float speed = 1f;
-		public bool applyRootMotion { get; set; }
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
 		/// <summary>Host side: the state the animator rests in ("Base Layer.X").</summary>
 		public void SetDefaultState(string state, float length = 1f) { mDefault = new State { Name = state, Length = length }; if (mCurrent == null) mElapsed = 0f; }
@@ -67,13 +64,9 @@ namespace UnityEngine
 
 		void Enter(State s) { mCurrent = s; mElapsed = 0f; }
 		public void SetTrigger(string name) { mParameters[name] = true; State s; if (mTriggers.TryGetValue(name, out s)) { Enter(s); mParameters[name] = false; } }
-		public void ResetTrigger(string name) { mParameters[name] = false; }
 		public void SetBool(string name, bool value) { mParameters[name] = value; State s; if (value && mTriggers.TryGetValue(name, out s)) Enter(s); }
-		public bool GetBool(string name) { object v; return mParameters.TryGetValue(name, out v) && v is bool && (bool)v; }
 		public void SetFloat(string name, float value) { mParameters[name] = value; }
 		public float GetFloat(string name) { object v; return mParameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-		public void SetInteger(string name, int value) { mParameters[name] = value; }
-		public int GetInteger(string name) { object v; return mParameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 		public void Play(string state) { Play(state, -1, 0f); }
 		public void Play(string state, int layer) { Play(state, layer, 0f); }
 		public void Play(string state, int layer, float normalizedTime)
@@ -93,7 +86,6 @@ namespace UnityEngine
 		public void SetLookAtPosition(Vector3 position) { lookAtPosition = position; }
 		public void SetIKPositionWeight(AvatarIKGoal goal, float weight) { }
 		public void SetIKPosition(AvatarIKGoal goal, Vector3 position) { mIKPositions[goal] = position; }
-		public Vector3 GetIKPosition(AvatarIKGoal goal) { Vector3 v; return mIKPositions.TryGetValue(goal, out v) ? v : Vector3.zero; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
 		{
@@ -121,11 +113,8 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = (keys ?? new Keyframe[0]).OrderBy(k => k.time).ToArray(); }
 		public int length { get { return keys.Length; } }
-		public int AddKey(float time, float value) { keys = keys.Concat(new[] { new Keyframe(time, value) }).OrderBy(k => k.time).ToArray(); return Array.FindIndex(keys, k => k.time == time); }
 		/// <summary>Hermite curve between the keys, clamped at the ends.</summary>
 		public float Evaluate(float t)
 		{
@@ -146,8 +135,6 @@ namespace UnityEngine
 		public string functionName;
 		public string stringParameter;
 		public float floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
 	}
 
 	public class AnimationClip : Object
@@ -158,7 +145,6 @@ namespace UnityEngine
 		float mLength = -1f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; }
-		public float frameRate = 60f;
 		/// <summary>The last key or event time, unless set.</summary>
 		public float length
 		{
@@ -213,7 +199,6 @@ namespace UnityEngine
 	{
 		readonly List<AnimationState> mStates = new List<AnimationState>();
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 
 		internal override Component CreateCopy()
@@ -233,10 +218,8 @@ namespace UnityEngine
 		}
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
 		public AnimationState this[string name] { get { return mStates.FirstOrDefault(s => s.name == name); } }
-		public int GetClipCount() { return mStates.Count; }
 		public IEnumerator GetEnumerator() { return mStates.ToList().GetEnumerator(); }
 		public bool isPlaying { get { return mStates.Any(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 		public bool Play() { AnimationState s = mStates.FirstOrDefault(x => x.clip == clip); return s != null && Play(s.name); }
 		public bool Play(string name)
 		{

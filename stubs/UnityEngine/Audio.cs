@@ -7,11 +7,6 @@ namespace UnityEngine
 		public float length = 1f;
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
 
 	public class AudioSource : Behaviour
 	{
@@ -19,15 +14,12 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		public float time { get; set; }
 		bool mPlaying;
 		public bool isPlaying { get { return mPlaying; } }
 		public void Play() { mPlaying = true; time = 0f; }
 		public void Play(ulong delay) { Play(); }
 		public void Stop() { mPlaying = false; time = 0f; }
-		public void Pause() { mPlaying = false; }
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		internal override void EngineTick(float dt)

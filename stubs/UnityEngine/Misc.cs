@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get; internal set; }
 		public static bool isQuitting { get; private set; }
-		public static int targetFrameRate { get; set; }
 		public static void LoadLevel(string name) { EngineLoop.RequestLoad(name); }
 		public static void LoadLevel(int index)
 		{
@@ -52,13 +51,11 @@ namespace UnityEngine
 		static void Write(string s) { Lines.Add(s); if (Echo) Console.WriteLine(s); }
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
 		public static void LogException(Exception e) { EngineLoop.LogException(e); }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration, bool depthTest) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 
 	/// <summary>Kept as "key\ttype\tvalue" lines in PlayerPrefs.txt under persistentDataPath, written on each change.</summary>
@@ -98,8 +95,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public static class Random
@@ -111,7 +106,6 @@ namespace UnityEngine
 		/// <summary>Both ends may come out.</summary>
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 		public static float value { get { return sRandom.Next(0, 16777217) / 16777216f; } }
-		public static Vector2 insideUnitCircle { get { float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value); return new Vector2(Mathf.Cos(a) * r, Mathf.Sin(a) * r); } }
 	}
 
 	/// <summary>The host presses keys and touches through Press; GetKeyDown is true for the frame after.</summary>
@@ -122,15 +116,12 @@ namespace UnityEngine
 		internal static void Reset() { sDown.Clear(); sPending.Clear(); }
 		internal static void EndFrame() { sDown.Clear(); sDown.UnionWith(sPending); sPending.Clear(); }
 		public static bool GetKeyDown(KeyCode key) { return sDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return sDown.Contains(key); }
 	}
 
 	public static class Screen
 	{
 		public static int width = 1280;
 		public static int height = 720;
-		public static int sleepTimeout { get; set; }
-		public static float dpi { get { return 320f; } }
 	}
 
 	public static class Handheld
@@ -138,7 +129,6 @@ namespace UnityEngine
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
 		public static void StartActivityIndicator() { }
 		public static void StopActivityIndicator() { }
-		public static void Vibrate() { }
 	}
 
 	/// <summary>Paths the host registered return its prefab or asset; a prefix registered as blank, or a
@@ -167,7 +157,6 @@ namespace UnityEngine
 			return o;
 		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public struct LayerMask
@@ -185,7 +174,5 @@ namespace UnityEngine
 			sNames.Add(name);
 			return sNames.Count - 1;
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < sNames.Count ? sNames[layer] : ""; }
-		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) m |= 1 << NameToLayer(n); return m; }
 	}
 }

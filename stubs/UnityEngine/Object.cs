@@ -17,7 +17,6 @@ namespace UnityEngine
 		string mName = "";
 
 		public virtual string name { get { return mName; } set { mName = value; } }
-		public HideFlags hideFlags { get; set; }
 		public int GetInstanceID() { return mId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && mDestroyed); }
@@ -65,7 +64,6 @@ namespace UnityEngine
 			if (IsNull(obj)) return;
 			EngineLoop.ScheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
 		internal virtual void DestroyNow() { mDestroyed = true; }
 
 		public static void DontDestroyOnLoad(Object target)
@@ -90,7 +88,6 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}
 
-	[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class GameObject : Object
@@ -118,7 +115,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public bool activeSelf { get { return mActiveSelf; } }
 		public bool activeInHierarchy
 		{
@@ -307,7 +303,6 @@ namespace UnityEngine
 		internal bool mAwoken, mStarted, mOnEnabled;
 		internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; }
 
 		internal override Component CreateCopy() { return (Component)Activator.CreateInstance(GetType(), true); }
 
@@ -323,7 +318,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in mCoroutines.ToArray()) if (c.mMethodName == methodName) c.Stop(); }
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in mCoroutines.ToArray()) if (c.mRoutine == routine) c.Stop(); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-		public void StopAllCoroutines() { foreach (Coroutine c in mCoroutines.ToArray()) c.Stop(); }
 
 		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.StartCoroutine(this, InvokeRoutine(methodName, time, repeatRate), "__invoke:" + methodName); }
@@ -339,7 +333,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { foreach (Coroutine c in mCoroutines.ToArray()) if (c.mMethodName != null && c.mMethodName.StartsWith("__invoke:")) c.Stop(); }
 		public void CancelInvoke(string methodName) { StopCoroutine("__invoke:" + methodName); }
-		public bool IsInvoking(string methodName) { return mCoroutines.Any(c => c.mMethodName == "__invoke:" + methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

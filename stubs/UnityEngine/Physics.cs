@@ -8,15 +8,10 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-	public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
 
 	public class PhysicMaterial : Object
 	{
 		public float bounciness { get; set; }
-		public float dynamicFriction { get; set; }
-		public float staticFriction { get; set; }
 	}
 
 	public class Collider : Component
@@ -72,18 +67,7 @@ namespace UnityEngine
 		internal override Bounds LocalBox { get { return new Bounds(center, Vector3.one * radius * 2f); } }
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius = 0.5f;
-		public float height = 2f;
-		internal override Bounds LocalBox { get { return new Bounds(center, new Vector3(radius * 2f, height, radius * 2f)); } }
-	}
 
-	public class MeshCollider : Collider
-	{
-		internal override Bounds LocalBox { get { Renderer r = GetComponent<Renderer>(); return r != null ? r.localBounds : base.LocalBox; } }
-	}
 
 	public class Rigidbody : Component
 	{
@@ -95,9 +79,6 @@ namespace UnityEngine
 		public bool useGravity = true;
 		public bool isKinematic { get; set; }
 		public bool freezeRotation { get; set; }
-		public RigidbodyConstraints constraints { get; set; }
-		public RigidbodyInterpolation interpolation { get; set; }
-		public CollisionDetectionMode collisionDetectionMode { get; set; }
 		public float maxAngularVelocity = 7f;
 		internal Vector3 mForce, mTorque;
 		internal readonly HashSet<Collider> mTouching = new HashSet<Collider>();
@@ -118,7 +99,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: velocity += force; break;
 			}
 		}
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
 			if (isKinematic) return;
@@ -126,11 +106,6 @@ namespace UnityEngine
 			else angularVelocity += mode == ForceMode.Impulse ? torque / mass : torque;
 		}
 		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion q) { transform.rotation = q; }
-		public void Sleep() { velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
-		public bool IsSleeping() { return velocity == Vector3.zero; }
 
 		internal IEnumerable<Collider> OwnColliders()
 		{
@@ -170,7 +145,6 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = ~0;
 		static readonly HashSet<int> sIgnored = new HashSet<int>();
 
 		public static void IgnoreLayerCollision(int a, int b) { IgnoreLayerCollision(a, b, true); }
@@ -204,16 +178,6 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(new Ray(origin, direction), out hit, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit h; return Raycast(new Ray(origin, direction), out h, distance, layerMask); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			var hits = new List<RaycastHit>();
-			foreach (Collider c in AllColliders())
-			{
-				RaycastHit h;
-				if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out h, distance)) hits.Add(h);
-			}
-			return hits.OrderBy(h => h.distance).ToArray();
-		}
 
 		/// <summary>One fixed step: each body moves, and its move is swept against the other colliders.</summary>
 		internal static void Step(float dt)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering parts. Nothing is drawn: renderers, materials, textures, lights and
+// Stand-in for Unity's rendering parts. Nothing is drawn: renderers, materials, textures, lightmaps and
 // cameras hold their values; a renderer's bounds come from the box the host gives it; a camera does the
 // screen and ray geometry of a perspective view.
 using System;
@@ -15,12 +15,7 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
 
 	/// <summary>A texture of pixels; a blank one is 2x2 white.</summary>
 	public class Texture2D : Texture
@@ -28,10 +23,7 @@ namespace UnityEngine
 		Color[] mPixels;
 		public Texture2D() : this(2, 2) { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; mPixels = new Color[width * height]; for (int i = 0; i < mPixels.Length; i++) mPixels[i] = Color.white; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public Color GetPixel(int x, int y) { x = Mathf.Clamp(x, 0, width - 1); y = Mathf.Clamp(y, 0, height - 1); return mPixels[y * width + x]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) mPixels[y * width + x] = c; }
-		public Color[] GetPixels() { return (Color[])mPixels.Clone(); }
 		public void Apply() { }
 	}
 
@@ -44,11 +36,7 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; }
-		public int renderQueue { get; set; }
 		public void CopyPropertiesFromMaterial(Material m) { foreach (var kv in m.mProperties) mProperties[kv.Key] = kv.Value; shader = m.shader; }
-		public bool HasProperty(string n) { return mProperties.ContainsKey(n); }
 		public void SetColor(string n, Color c) { mProperties[n] = c; }
 		public Color GetColor(string n) { object v; return mProperties.TryGetValue(n, out v) && v is Color ? (Color)v : Color.white; }
 		public void SetTexture(string n, Texture t) { mProperties[n] = t; }
@@ -66,13 +54,7 @@ namespace UnityEngine
 		/// <summary>The box of the mesh in the object's own space; the host sets it where code reads the bounds.</summary>
 		public Bounds localBounds = new Bounds(Vector3.zero, Vector3.one);
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-		public bool isVisible { get { return mEnabled && gameObject.activeInHierarchy; } }
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
-		public int lightmapIndex { get; set; }
-		public int sortingOrder { get; set; }
 		public Material sharedMaterial { get { return mShared.Length > 0 ? mShared[0] : null; } set { mShared = new[] { value }; mInstanced = false; } }
-		public Material[] sharedMaterials { get { return mShared; } set { mShared = value; mInstanced = false; } }
 		/// <summary>The object's own copies of its materials, made the first time they are asked for.</summary>
 		public Material material { get { Instance(); return mShared.Length > 0 ? mShared[0] : null; } set { mShared = new[] { value }; mInstanced = true; } }
 		public Material[] materials { get { Instance(); return mShared; } set { mShared = value; mInstanced = true; } }
@@ -96,10 +78,8 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
-	public class Sprite : Object { }
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite { get; set; }
 		Color mColor = Color.white;
 		public Color color { get { return mColor; } set { mColor = value; } }
 	}
@@ -107,47 +87,31 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		Vector3[] mPositions = new Vector3[2];
-		public bool useWorldSpace = true;
-		public void SetVertexCount(int count) { Array.Resize(ref mPositions, count); }
 		public void SetPosition(int index, Vector3 position) { mPositions[index] = position; }
-		public Vector3 GetPosition(int index) { return mPositions[index]; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 	}
 	public class TrailRenderer : Renderer { public float time { get; set; } }
 
-	public class Light : Behaviour { public float intensity { get; set; } public Color color { get; set; } }
 
 	public class LightmapData { public Texture2D lightmapFar { get; set; } public Texture2D lightmapNear { get; set; } }
 	public class LightProbes : Object { }
-	public enum LightmapsMode { Single, Dual, Directional }
 	public static class LightmapSettings
 	{
 		public static LightmapData[] lightmaps = new LightmapData[0];
 		public static LightProbes lightProbes;
-		public static LightmapsMode lightmapsMode;
 	}
 	public static class RenderSettings
 	{
 		public static Material skybox;
-		public static bool fog;
-		public static Color ambientLight;
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	/// <summary>A perspective (or orthographic) view: screen points to rays and world points to screen points.</summary>
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float depth;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor;
 		/// <summary>The part of the screen the camera draws to, in 0..1 of the screen.</summary>
 		public Rect rect = new Rect(0, 0, 1, 1);
 
@@ -164,7 +128,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static Camera[] allCameras { get { return Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled); } }
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
 		public float pixelWidth { get { return pixelRect.width; } }
 		public float pixelHeight { get { return pixelRect.height; } }
@@ -199,12 +162,6 @@ namespace UnityEngine
 				x = local.x / (z * TanHalf * aspect); y = local.y / (z * TanHalf);
 			}
 			return new Vector3(p.x + (x + 1f) * 0.5f * p.width, p.y + (y + 1f) * 0.5f * p.height, local.z);
-		}
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			Rect p = pixelRect;
-			return new Vector3((s.x - p.x) / p.width, (s.y - p.y) / p.height, s.z);
 		}
 	}
 }
