@@ -22,6 +22,7 @@ public class MainMenuScript : MonoBehaviour {
 
     void Start () {
 		Localization.language = Application.systemLanguage.ToString();
+		StartCoroutine (fadeIn (2.0f, Color.black));
 		// Defaults are written on first launch so the reads below always find a key; both volumes
 		// start at 0.5.
 		if (!PlayerPrefs.HasKey ("SoundVolume"))

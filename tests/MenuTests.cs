@@ -15,8 +15,14 @@ public class MenuTests
 		Play.Do("wait 3.5");
 		Assert.Equal("SplashScene", Play.Scene);
 		Assert.True(GameObject.Find("FadeTexture").GetComponent<UITexture>().alpha > 0.3f);
-		Play.Do("wait 0.6");
-		Assert.Equal("MainMenuScene", Play.Scene);
+		while (Play.Scene == "SplashScene") Play.Do("wait 0.01");
+		UITexture fade = GameObject.Find("FadeTexture").GetComponent<UITexture>();
+		Assert.True(Time.time < 4.1f && fade.alpha == 1f);
+		Play.Do("wait 1");
+		Assert.InRange(fade.alpha, 0.01f, 0.99f);
+		Assert.Equal(Color.black.r, fade.color.r);
+		Play.Do("wait 1.1");
+		Assert.Equal(0f, fade.alpha);
 		Play.NoErrors();
 	}
 
