@@ -29,7 +29,7 @@ public static class HostGame
 		{
 			switch (w[0])
 			{
-				case "help": return "press Script.method | click TEXT | swipe x1 y1 x2 y2 | tap x y | key Escape | slide Script.field VALUE | wait SECONDS | show | quit";
+				case "help": return "press Script.method | click TEXT | swipe x1 y1 x2 y2 | tap x y | key Escape | slide Script.field VALUE | drag Script.field DX | wait SECONDS | show | quit";
 				case "wait": EngineLoop.Wait(F(w[1])); return "";
 				case "show": return Show();
 				case "key":
@@ -39,6 +39,7 @@ public static class HostGame
 				case "press": return After(Kit.Press(w[1]));
 				case "click": return After(Kit.Click(line.Trim().Substring(6).Trim()));
 				case "slide": return After(Kit.Slide(w[1], F(w[2])));
+				case "drag": return After(Kit.Drag(w[1], F(w[2])));
 				case "tap":
 					EasyTouch.Tap(new Vector2(F(w[1]), F(w[2])));
 					return After("");

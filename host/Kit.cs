@@ -77,18 +77,35 @@ public static class Kit
 	/// <summary>Presses the slider held in Script.field, moves it to value and lets go; the slider tells what it is wired to.</summary>
 	public static string Slide(string field, float value)
 	{
+		UISlider s = Held<UISlider>(field);
+		if (s == null) return "no slider " + field + " here";
+		s.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		try { s.value = value; } catch (Exception e) { EngineLoop.LogException(e); }
+		s.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		return "";
+	}
+
+	/// <summary>Drags the scroll view held in Script.field by dx and lets go; a carousel then centres on the nearest item.</summary>
+	public static string Drag(string field, float dx)
+	{
+		UIScrollView v = Held<UIScrollView>(field);
+		if (v == null) return "no scroll view " + field + " here";
+		try { v.Drag(new Vector3(dx, 0f, 0f)); } catch (Exception e) { EngineLoop.LogException(e); }
+		return "";
+	}
+
+	/// <summary>The active T held in Script.field, whether the field holds the component or its object.</summary>
+	static T Held<T>(string field) where T : Component
+	{
 		string[] p = field.Split('.');
 		foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
 		{
 			if (mb.GetType().Name != p[0]) continue;
 			FieldInfo f = mb.GetType().GetField(p[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			var s = f == null ? null : f.GetValue(mb) as UISlider;
-			if (s == null || !s.gameObject.activeInHierarchy) continue;
-			s.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			try { s.value = value; } catch (Exception e) { EngineLoop.LogException(e); }
-			s.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-			return "";
+			object v = f == null ? null : f.GetValue(mb);
+			T t = v is GameObject ? ((GameObject)v).GetComponent<T>() : v as T;
+			if (t != null && t.gameObject.activeInHierarchy) return t;
 		}
-		return "no slider " + field + " here";
+		return null;
 	}
 }

@@ -108,6 +108,20 @@ public class TournamentScreensTests
 	}
 
 	[Fact]
+	public void MatchSettingsCarouselsTakePitchAndBallFromTheItemCentredAfterADrag()
+	{
+		Play.Boot();
+		Play.Do("wait 5", "press MainMenuScript.onMatchClicked", "press PlayModeScript.onFreeKickClick",
+			"drag GameSettingsSceneScript.mFieldScrollView 3000", "drag GameSettingsSceneScript.mBalldScrollView 3000");
+		Assert.Equal(("Futsal06Night", 1), (GameProperties.location, GameProperties.BallNumber));
+		Play.Do("drag GameSettingsSceneScript.mFieldScrollView -620", "drag GameSettingsSceneScript.mBalldScrollView -280");
+		Assert.Equal(("Futsal04Day", 2), (GameProperties.location, GameProperties.BallNumber));
+		Play.Do("press GameSettingsSceneScript.onPlayClicked", "wait 1");
+		Assert.Contains("Location:Futsal04Day", Debug.Lines);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void GroupDrawShowsTheOfficialGroupsAndNextStoresTheCup()
 	{
 		Draw("BRA");
@@ -139,6 +153,8 @@ public class TournamentScreensTests
 		Assert.Equal(("Brazil", "Mexico", "Futsal03Day", 3), (s.mOwnLabel.text, s.mOpposingLabel.text, GameProperties.location, GameProperties.BallNumber));
 		Assert.True(s.mCupTexture.activeSelf);
 		Assert.False(s.mFieldScrollView.GetComponent<UIScrollView>().enabled || s.mBalldScrollView.GetComponent<UIScrollView>().enabled);
+		Play.Do("drag GameSettingsSceneScript.mFieldScrollView 600");
+		Assert.Equal("Futsal03Day", GameProperties.location);
 		foreach (string locked in new[] { "onOwnTeamPanelClicked", "onOpposingTeamPanelClicked", "onFieldSelectPanelClicked", "onBallSelectPanelClicked" })
 			Assert.StartsWith("no button", HostGame.Run("press GameSettingsSceneScript." + locked));
 		Play.NoErrors();
