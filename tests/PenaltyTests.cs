@@ -92,6 +92,12 @@ public class PenaltyTests
 		Assert.True(c.PlayerStressCamera.rect.width < 0.5f && c.PlayerStressCamera.rect.y > 0.5f);
 		IkController ik = c.PlayerKicker.GetComponentsInChildren<IkController>(true)[0];
 		Assert.Same(ik.GetComponent<Animator>(), Play.Find<BallController>().PlayerKickerAnimator);
+		Assert.Contains("OnAnimatorIK", Debug.Lines);
+		IkController live = Play.Find<IkController>();
+		live.mLookEnabled = true;
+		live.mTarget = new Vector3(1f, 2f, 3f);
+		Play.Do("wait 0.05");
+		Assert.Equal(live.mTarget, live.GetComponent<Animator>().lookAtPosition);
 		TransformLock tl = c.PlayerPenaltyGK.GetComponentsInChildren<TransformLock>(true)[0];
 		Assert.True(tl.bLockPositionY && tl.transform.localPosition.y == 0f);
 		ShadowController sh = Play.Find<ShadowController>();

@@ -160,6 +160,7 @@ public static class Match
 			a.AddState("shooterStress", "Base Layer.shooterStress", 4f);
 			a.AddState("skip", "Base Layer.ShooterIdle", 0.01f);
 			a.gameObject.AddComponent<IkController>();
+			a.ikPass = true;
 		}
 		string mode = GameProperties.playMode, prefix = (mode == "penalty" ? "Penalty_" : "Freekick_") + GameProperties.locationType + "_";
 		var gk = new List<string> { prefix + "Preparation", "GKLastShoot", "skip" };

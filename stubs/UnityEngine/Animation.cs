@@ -34,6 +34,8 @@ namespace UnityEngine
 		float mElapsed;
 
 		public float speed = 1f;
+		/// <summary>Host side: a layer of the controller has the IK pass on, so the scripts get OnAnimatorIK each frame.</summary>
+		public bool ikPass;
 
 		/// <summary>Host side: the state the animator rests in ("Base Layer.X").</summary>
 		public void SetDefaultState(string state, float length = 1f) { mDefault = new State { Name = state, Length = length }; if (mCurrent == null) mElapsed = 0f; }
@@ -100,6 +102,7 @@ namespace UnityEngine
 			if (!enabled) return;
 			mElapsed += dt * speed;
 			if (mCurrent != null && mElapsed >= mCurrent.Length) { mCurrent = null; mElapsed = 0f; }
+			if (ikPass) EngineLoop.SendToScripts(gameObject, "OnAnimatorIK", 0);
 		}
 	}
 

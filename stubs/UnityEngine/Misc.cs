@@ -48,7 +48,8 @@ namespace UnityEngine
 		/// <summary>Every line logged, for the tests; standard output gets them too.</summary>
 		public static readonly List<string> Lines = new List<string>();
 		public static bool Echo = true;
-		static void Write(string s) { Lines.Add(s); if (Echo) Console.WriteLine(s); }
+		/// <summary>Every line goes into Lines; the console, as the engine's collapse does, echoes a line that repeats the one before it only once.</summary>
+		static void Write(string s) { if (Echo && (Lines.Count == 0 || Lines[Lines.Count - 1] != s)) Console.WriteLine(s); Lines.Add(s); }
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogError(object message) { Write("Error: " + message); }
