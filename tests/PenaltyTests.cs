@@ -8,8 +8,8 @@ using Xunit;
 
 public class PenaltyTests
 {
-	// From the ball's screen point (640, 173): up to the middle of the goal, and far wide of the right post.
-	internal const string Goal = "swipe 640 173 560 480", Wide = "swipe 640 173 100 425";
+	// From the ball's screen point (640, 166): up to the middle of the goal, and far wide of the right post.
+	internal const string Goal = "swipe 640 166 560 480", Wide = "swipe 640 166 100 425";
 
 	class Stats { public int MatchesWon { get; set; } public int MatchesLost { get; set; } public int GoalsFor { get; set; } public int GoalsAgainst { get; set; } }
 
@@ -22,7 +22,7 @@ public class PenaltyTests
 	[Fact]
 	public void MatchIsPlayedWithSwipesAndTapsToTheResultPanel()
 	{
-		var c = Start();
+		var c = Start(2);
 		for (int turn = 0; turn < 24 && !GameObject.Find("CutSceneTapButton"); turn++)
 		{
 			string now = c.CurrentTurn;
@@ -43,6 +43,17 @@ public class PenaltyTests
 		Assert.Equal("00", Play.Find<HudScript>().mOwnScoreLabel.text);
 		Play.Do("press FiveonFivePenaltyScript.onPauseClicked", "press OptionsScript.onQuitClicked", "wait 1");
 		Assert.Equal("MainMenuScene", Play.Scene);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void LowShotRollsAlongTheGroundIntoTheGoal()
+	{
+		Start();
+		Play.Do("swipe 640 166 640 330", "wait 3");
+		Assert.Contains("OwnScore=01", Shows);
+		Assert.Contains("Label=GOAL!", Shows);
+		Assert.True(Play.Find<BallController>().transform.position.y > 0.07f);
 		Play.NoErrors();
 	}
 

@@ -20,7 +20,7 @@ using UnityEngine;
 public static class Match
 {
 	public const float GoalZ = -60f;
-	public static readonly Vector3 BallSpot = new Vector3(0f, 0.11f, -54f);
+	public static readonly Vector3 BallSpot = new Vector3(0f, 0.08f, -54f);
 
 	public class Parts
 	{
@@ -97,7 +97,7 @@ public static class Match
 	public static GameObject Field(string location)
 	{
 		GameObject f = Kit.Prefab(location);
-		Box("Ground", f, new Vector3(0f, -0.5f, -40f), new Vector3(40f, 1f, 60f), false, "field");
+		Box("Ground", f, new Vector3(0f, -0.5f, -40f), new Vector3(1000f, 1f, 1000f), false, "field");
 		Spectators(f);
 		string[] sides = { "Left", "Middle", "Right" };
 		for (int i = 0; i < 3; i++)
@@ -231,12 +231,12 @@ public static class Match
 		p.Ball = Kit.Obj("ball");
 		p.Ball.tag = "Ball";
 		p.Ball.transform.position = BallSpot;
-		p.Ball.AddComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, Vector3.one * 0.22f);
+		p.Ball.AddComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, Vector3.one * 0.16f);
 		Rigidbody rb = p.Ball.AddComponent<Rigidbody>();
 		rb.mass = 2f; rb.drag = 0.1f;
 		BoxCollider touch = p.Ball.AddComponent<BoxCollider>();
 		touch.isTrigger = true;
-		p.Ball.AddComponent<SphereCollider>().radius = 0.11f;
+		p.Ball.AddComponent<SphereCollider>().radius = 0.08f;
 		BallController bc = p.BallController = p.Ball.AddComponent<BallController>();
 		foreach (string f in new[] { "FiveOnFivePenaltyController", "FiveOnFiveFreekickController", "ArcadeController", "PracticeController" }) Set(bc, f, cg);
 		bc.BallKickSounds = Sounds("BallKickSound", 3, p.Ball);

@@ -26,7 +26,7 @@ namespace UnityEngine
 		/// <summary>The local box the collider covers; subclasses set it from their own shape.</summary>
 		internal virtual Bounds LocalBox { get { return new Bounds(Vector3.zero, Vector3.one); } }
 		/// <summary>The world box around the local one, as placed, turned and scaled by the transform.</summary>
-		public Bounds bounds
+		public virtual Bounds bounds
 		{
 			get
 			{
@@ -65,6 +65,15 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public float radius = 0.5f;
 		internal override Bounds LocalBox { get { return new Bounds(center, Vector3.one * radius * 2f); } }
+		/// <summary>A sphere's world box does not change as it turns.</summary>
+		public override Bounds bounds
+		{
+			get
+			{
+				Vector3 s = transform.lossyScale;
+				return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2f * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))));
+			}
+		}
 	}
 
 
@@ -208,27 +217,28 @@ namespace UnityEngine
 
 		static void Sweep(Rigidbody body, List<Collider> own, List<Collider> others, Vector3 from)
 		{
-			Vector3 to = body.transform.position;
-			Vector3 move = to - from;
+			Vector3 move = body.transform.position - from;
 			var touching = new HashSet<Collider>();
-			Collider blocker = null; Collider blockerOwn = null; float first = 1f; int axis = -1;
-			foreach (Collider mine in own)
+			// A blocked move stops at the face and slides on along it with what is left, once for each axis.
+			for (int pass = 0; pass < 3; pass++)
 			{
-				Bounds b = mine.bounds;
-				Vector3 startCenter = b.center - move;
-				foreach (Collider other in others)
+				Collider blocker = null; Collider blockerOwn = null; float first = 1f; int axis = -1;
+				foreach (Collider mine in own)
 				{
-					if (own.Contains(other)) continue;
-					Bounds o = other.bounds;
-					var grown = new Bounds(o.center, o.size + b.size);
-					float t; int hitAxis;
-					if (!SegmentHits(grown, startCenter, move, out t, out hitAxis)) continue;
-					touching.Add(other);
-					if (!mine.isTrigger && !other.isTrigger && !body.isKinematic && t < first && hitAxis >= 0) { first = t; blocker = other; blockerOwn = mine; axis = hitAxis; }
+					Bounds b = mine.bounds;
+					Vector3 startCenter = b.center - move;
+					foreach (Collider other in others)
+					{
+						if (own.Contains(other)) continue;
+						Bounds o = other.bounds;
+						var grown = new Bounds(o.center, o.size + b.size);
+						float t; int hitAxis;
+						if (!SegmentHits(grown, startCenter, move, out t, out hitAxis)) continue;
+						touching.Add(other);
+						if (!mine.isTrigger && !other.isTrigger && !body.isKinematic && t < first && hitAxis >= 0) { first = t; blocker = other; blockerOwn = mine; axis = hitAxis; }
+					}
 				}
-			}
-			if (blocker != null)
-			{
+				if (blocker == null) break;
 				body.transform.position = from + move * first;
 				Vector3 v = body.velocity;
 				Vector3 normal = Vector3.zero;
@@ -243,6 +253,10 @@ namespace UnityEngine
 					EngineLoop.SendToScripts(body.gameObject, "OnCollisionEnter", new Collision { collider = blocker, relativeVelocity = relative, contacts = new[] { point } });
 					EngineLoop.SendToScripts(blocker.gameObject, "OnCollisionEnter", new Collision { collider = blockerOwn, relativeVelocity = -relative, contacts = new[] { point } });
 				}
+				from = body.transform.position;
+				move *= 1f - first;
+				move[axis] = 0f;
+				body.transform.position = from + move;
 			}
 			foreach (Collider other in touching.ToArray())
 			{
@@ -260,8 +274,11 @@ namespace UnityEngine
 			body.mTouching.UnionWith(touching);
 		}
 
+		/// <summary>How far a body may have sunk into a face and still be held by it.</summary>
+		const float Skin = 0.01f;
+
 		/// <summary>Whether the segment from start along move meets the box, at which fraction and through which face's axis
-		/// (-1 when it starts within the box or slides along a face, so that nothing blocks it).</summary>
+		/// (-1 when it starts deeper than Skin within the box or slides along a face, so that nothing blocks it).</summary>
 		static bool SegmentHits(Bounds box, Vector3 start, Vector3 move, out float t, out int axis)
 		{
 			t = 0f; axis = -1;
@@ -273,7 +290,7 @@ namespace UnityEngine
 				if (move[i] > 0f ? start[i] >= hi[i] - 1e-5f : start[i] <= lo[i] + 1e-5f) return false;
 				float t1 = (lo[i] - start[i]) / move[i], t2 = (hi[i] - start[i]) / move[i];
 				if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
-				if (t1 >= tmin || (axis < 0 && t1 * Mathf.Abs(move[i]) > -1e-5f)) { tmin = Mathf.Max(tmin, t1); axis = i; }
+				if (t1 >= tmin || (axis < 0 && t1 * Mathf.Abs(move[i]) > -Skin)) { tmin = Mathf.Max(tmin, t1); axis = i; }
 				tmax = Mathf.Min(tmax, t2);
 				if (tmin > tmax) return false;
 			}
