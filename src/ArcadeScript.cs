@@ -177,6 +177,7 @@ public class ArcadeScript : MonoBehaviour
         WhistleEndSource = WhistleEnd.GetComponent<AudioSource>();
         //------------------------------------------
         IndoorIndex = "futsalBigField";
+        OutdoorIndex = "futsalLittleField";
         InitScripts();
         //-------------------------------------------------
         Environment = resourceLoaderScript.loadEnvironment();
@@ -668,8 +669,7 @@ public class ArcadeScript : MonoBehaviour
         AIFreeKickGK.transform.LookAt(new Vector3(Ball.transform.position.x, AIFreeKickGK.transform.position.y, Ball.transform.position.z));
         // This saved position is restored by PositionGKOnSwitch on the next turn.
         InitialGKPosition = AIFreeKickGK.transform.position;
-        // The child is always looked up by its indoor name, whatever the location type.
-        AIFreeKickGK.transform.Find("indoor_freekickAIGK(Clone)").gameObject.SetActive(mDifficultyClass.IsGKActive);
+        AIFreeKickGK.transform.Find(GameProperties.locationType + "_freekickAIGK(Clone)").gameObject.SetActive(mDifficultyClass.IsGKActive);
         if (mDifficultyClass.IsGKActive)
         {
             AIFreeKickGKScript.PlayIdleAnimation();
@@ -813,9 +813,7 @@ public class ArcadeScript : MonoBehaviour
         // The coordinates are truncated to whole units, which can pull a point slightly outside
         // the region toward zero. The y value keeps the ball resting on the ground.
         Ball.transform.position = new Vector3(((int)randomX), 0.08F, ((int)randomZ));
-        // An all-zero quaternion is not a unit rotation. The same pattern appears in the reset
-        // methods.
-        Ball.transform.rotation = new Quaternion(0F, 0F, 0F, 0F);
+        Ball.transform.rotation = Quaternion.identity;
 
         // This position is reused by ResetBallOnSwitch to put the ball back after a shot.
         InitialBallPosition = Ball.transform.position;
@@ -1076,19 +1074,19 @@ public class ArcadeScript : MonoBehaviour
         Ball.rigidbody.velocity = Vector3.zero;
         Ball.rigidbody.angularVelocity = Vector3.zero;
         Ball.transform.position = InitialBallPosition;
-        Ball.transform.rotation = new Quaternion(0, 0, 0, 0);
+        Ball.transform.rotation = Quaternion.identity;
         AIFreeKickGK.transform.LookAt(new Vector3(PlayerKicker.transform.position.x, AIFreeKickGK.transform.position.y, PlayerKicker.transform.position.z));
     }
     private void PositionGKOnSwitch()
     {
         AIFreeKickGK.transform.position = InitialGKPosition;
         AIFreeKickGK.transform.Find(GameProperties.locationType + "_freekickAIGK(Clone)").localPosition = Vector3.zero;
-        AIFreeKickGK.transform.Find(GameProperties.locationType + "_freekickAIGK(Clone)").localRotation = new Quaternion(0f,0f,0f,0f);
+        AIFreeKickGK.transform.Find(GameProperties.locationType + "_freekickAIGK(Clone)").localRotation = Quaternion.identity;
 
         PlayerKicker.transform.position = InitialPlayerKickerPosition;
         PlayerKicker.transform.rotation = InitialPlayerKickerRotation;
         PlayerKicker.transform.Find("PlayerKickerP" + PlayerKickerHeight + "(Clone)").localPosition = Vector3.zero;
-        PlayerKicker.transform.Find("PlayerKickerP" + PlayerKickerHeight + "(Clone)").localRotation = new Quaternion(0,0,0,0);
+        PlayerKicker.transform.Find("PlayerKickerP" + PlayerKickerHeight + "(Clone)").localRotation = Quaternion.identity;
 
     }
     public void CheckIfBallCameraIsBehindAdvertisementBoards()

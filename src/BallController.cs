@@ -165,8 +165,7 @@ public class BallController : MonoBehaviour{
 		return BallNetSounds[UnityEngine.Random.Range(0,BallNetSounds.Count)];
 	}
 	GameObject ChooseBarSounds(){
-		// Random.Range(0,1) with ints always returns 0, so only the first bar sound plays.
-		return BallBarSounds[UnityEngine.Random.Range(0,1)];
+		return BallBarSounds[UnityEngine.Random.Range(0,BallBarSounds.Count)];
 	}
 	GameObject ChooseBlockSounds(){
 		return BallBlockSounds[UnityEngine.Random.Range(0,BallBlockSounds.Count)];
@@ -242,6 +241,8 @@ public class BallController : MonoBehaviour{
         }
         
         if(trail==null && gesture.pickObject==gameObject){
+            // A countdown left from a cancelled swipe must not fire into this one.
+            StopCoroutine("stopSwipe");
             mSwipeTime=Time.time;
             Vector3 touchPosition=gesture.position;
             addPosToList(touchPosition);
@@ -270,9 +271,9 @@ public class BallController : MonoBehaviour{
 				// Once the swipe has risen more than mTimerTriggerY, a countdown starts. The shot
 				// then fires even if the finger is held. This starts a new coroutine on every drag
 				// event past the threshold; the checks in kickTheBall keep more than one kick from
-				// happening.
+				// happening. It is started by name so that the next swipe's start can stop it.
 				if(mDrawPointList[mDrawPointList.Count-1].y-mDrawPointList[0].y>mTimerTriggerY){
-					StartCoroutine(stopSwipe(touchPosition));
+					StartCoroutine("stopSwipe", touchPosition);
 				}
 			}
         }

@@ -94,8 +94,7 @@ public class CustomizerScript : MonoBehaviour {
         LoadHairPrefabAndAttachToGK(GK);
         GK.transform.parent = mCutsceneGK.transform;
         GK.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        // All-zero components here give a zero quaternion, not the identity rotation.
-        GK.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        GK.transform.localRotation = Quaternion.identity;
 
         // Passing "AIKicker" makes later steps treat this as the player team's goalkeeper, so it
         // gets the player team's continent kit and hair.
@@ -114,7 +113,7 @@ public class CustomizerScript : MonoBehaviour {
             LoadHairPrefabAndAttachToCharacter(Player, "PlayerKicker");
             Player.transform.parent = mCutScenePlayer1.transform;
             Player.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            Player.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Player.transform.localRotation = Quaternion.identity;
 
             AddMaterials("Player", "PlayerKicker", null, true, cutscenePlayer);
         }
@@ -125,7 +124,7 @@ public class CustomizerScript : MonoBehaviour {
             LoadHairPrefabAndAttachToCharacter(Player, "PlayerKicker");
             Player.transform.parent = mCutScenePlayer2.transform;
             Player.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            Player.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Player.transform.localRotation = Quaternion.identity;
 
             AddMaterials("Player", "PlayerKicker", null, true, cutscenePlayer);
         }
@@ -136,7 +135,7 @@ public class CustomizerScript : MonoBehaviour {
             LoadHairPrefabAndAttachToCharacter(Player, "PlayerKicker");
             Player.transform.parent = mCutScenePlayer3.transform;
             Player.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            Player.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Player.transform.localRotation = Quaternion.identity;
 
             AddMaterials("Player", "PlayerKicker", null, true, cutscenePlayer);
         }
@@ -147,7 +146,7 @@ public class CustomizerScript : MonoBehaviour {
             LoadHairPrefabAndAttachToCharacter(Player, "PlayerKicker");
             Player.transform.parent = mCutScenePlayer4.transform;
             Player.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            Player.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Player.transform.localRotation = Quaternion.identity;
 
             AddMaterials("Player", "PlayerKicker", null, true, cutscenePlayer);
         }
@@ -165,7 +164,7 @@ public class CustomizerScript : MonoBehaviour {
             LoadHairPrefabAndAttachToGK(GK);
             GK.transform.parent = mPlayerGK.transform;
             GK.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            GK.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            GK.transform.localRotation = Quaternion.identity;
         }
         else if (KickerType == "PlayerKicker")
         {
@@ -173,7 +172,7 @@ public class CustomizerScript : MonoBehaviour {
             LoadHairPrefabAndAttachToGK(GK);
             GK.transform.parent = mAIGK.transform;
             GK.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            GK.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            GK.transform.localRotation = Quaternion.identity;
         }
 
         AddMaterials("GK", KickerType);
@@ -188,7 +187,7 @@ public class CustomizerScript : MonoBehaviour {
         GameObject block = (GameObject)Instantiate(Resources.Load("Characters/BlockP" + BlockHeight));
         LoadHairPrefabAndAttachToBlock(block);
         block.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-        block.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        block.transform.localRotation = Quaternion.identity;
 
         AddMaterials("Block",string.Empty,block);
         return block;
@@ -205,7 +204,7 @@ public class CustomizerScript : MonoBehaviour {
             LoadHairPrefabAndAttachToCharacter(Player, KickerType);
             Player.transform.parent = mPlayerKicker.transform;
             Player.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            Player.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Player.transform.localRotation = Quaternion.identity;
 
             AddMaterials("Player", KickerType);
         }
@@ -216,7 +215,7 @@ public class CustomizerScript : MonoBehaviour {
             LoadHairPrefabAndAttachToCharacter(Player, KickerType);
             Player.transform.parent = mAIKicker.transform;
             Player.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
-            Player.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Player.transform.localRotation = Quaternion.identity;
 
             AddMaterials("Player", KickerType);
         }

@@ -217,9 +217,10 @@ public class FiveonFiveFreekickScript : MonoBehaviour
 
         WhistleStartSource = WhistleStartSound.GetComponent<AudioSource>();
         WhistleEndSource = WhistleEnd.GetComponent<AudioSource>();
-        // Indoor regions come from RegionContainer under this key. The outdoor key is read the
-        // same way in PopulateFootballFieldRegionLists.
+        // Indoor and outdoor regions come from RegionContainer under these keys, read in
+        // PopulateFootballFieldRegionLists.
         IndoorIndex = "futsalBigField";
+        OutdoorIndex = "futsalLittleField";
         InitScripts();
         Environment = resourceLoaderScript.loadEnvironment();
         GoalPost = resourceLoaderScript.loadGoalPost();
@@ -537,12 +538,12 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         {
             if ( !isReplay )
             {
-                PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
-                ChangeAlpha( PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/shoes" ).renderer.material, 0.5f );
-                PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/body" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
-                ChangeAlpha( PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/body" ).renderer.material, 0.2f );
-                PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/kit" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
-                ChangeAlpha( PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/kit" ).renderer.material, 0.5f );
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+                ChangeAlpha( PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material, 0.5f );
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/body" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
+                ChangeAlpha( PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/body" ).renderer.material, 0.2f );
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/kit" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+                ChangeAlpha( PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/kit" ).renderer.material, 0.5f );
 
                 foreach ( var block in BlockList )
                 {
@@ -555,10 +556,10 @@ public class FiveonFiveFreekickScript : MonoBehaviour
             }          
             else
             {
-                PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
-                ChangeAlpha( PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/shoes" ).renderer.material, 1.0f );
-                PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/body" ).renderer.material.shader = Shader.Find( "Mobile/Diffuse" );
-                PlayerFreeKickGK.transform.Find( "indoor_freekickPlayerGK(Clone)/kit" ).renderer.material.shader = Shader.Find( "Mobile/Diffuse" ); ;
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+                ChangeAlpha( PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material, 1.0f );
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/body" ).renderer.material.shader = Shader.Find( "Mobile/Diffuse" );
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/kit" ).renderer.material.shader = Shader.Find( "Mobile/Diffuse" ); ;
                
 
                 foreach ( var block in BlockList )

@@ -856,6 +856,7 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 		if(PlayerPrefs.GetString("GameTips") == "on" && CurrentTurn == "Ball")
 		{
 			PlaceTutorialHandAccordingToBall();
+			StopCoroutine("TutorialHandAnimation");
 			StartCoroutine("TutorialHandAnimation");
 		}
 		
@@ -960,13 +961,13 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 		PlayerKicker.transform.rotation = KickerLocationMarker.transform.rotation;
 		
 		PlayerKicker.transform.Find("PlayerKickerP"+PlayerKickerHeight+"(Clone)").localPosition = Vector3.zero;
-		PlayerKicker.transform.Find("PlayerKickerP"+PlayerKickerHeight+"(Clone)").localRotation = new Quaternion(0,0,0, 0);
+		PlayerKicker.transform.Find("PlayerKickerP"+PlayerKickerHeight+"(Clone)").localRotation = Quaternion.identity;
 
 		AIKicker.transform.position = KickerLocationMarker.transform.position;
 		AIKicker.transform.rotation = KickerLocationMarker.transform.rotation;
 		
 		AIKicker.transform.Find("AIKickerP"+AIKickerHeight+"(Clone)").localPosition = Vector3.zero;
-		AIKicker.transform.Find("AIKickerP"+AIKickerHeight+"(Clone)").localRotation = new Quaternion(0,0,0, 0);
+		AIKicker.transform.Find("AIKickerP"+AIKickerHeight+"(Clone)").localRotation = Quaternion.identity;
 	}
 	
 	//AI kicks after 3 seconds!!

@@ -91,9 +91,8 @@ public class FreeKickGKScript : MonoBehaviour {
 		}
 		else{
 			// A team difficulty of 0-100 divided by 20 gives the level. A value of 100 gives 5,
-			// and anything under 20 gives 0, which the offset switches treat as their zero
-			// default.
-			GoalKeeperLevel = Mathf.FloorToInt(TeamContainer.mTeamDictionary[GameProperties.opposingTeam].mDifficulty/20);//Gives values 1~5 based on team difficulty
+			// and anything under 20 is raised to level 1, the weakest keeper.
+			GoalKeeperLevel = Mathf.Max(1, Mathf.FloorToInt(TeamContainer.mTeamDictionary[GameProperties.opposingTeam].mDifficulty/20));//Gives values 1~5 based on team difficulty
 		}
 
 		if(GameProperties.gameMode == "arcade"){
@@ -156,7 +155,7 @@ public class FreeKickGKScript : MonoBehaviour {
 		#endregion
 
 		#region Rotate Hips Based On Animation State
-		// While a jump state plays, the hips' rotation y component is tweened to 0 every frame.
+		// While a jump state plays, the hips' yaw (Euler y angle) is tweened to 0 every frame.
 		// This keeps the dive facing straight, whatever yaw the animation adds.
 		if(animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_1AL")) ||
 		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_2AL")) ||
@@ -178,7 +177,7 @@ public class FreeKickGKScript : MonoBehaviour {
 		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_3AR"))
 		   ){
 			if(Hips != null){
-				Go.to( Hips.transform, 0.1f, new GoTweenConfig().rotation( new Quaternion(Hips.transform.rotation.x,0,Hips.transform.rotation.z,Hips.transform.rotation.w), false ) );
+				Go.to( Hips.transform, 0.1f, new GoTweenConfig().rotation( Quaternion.Euler(Hips.transform.eulerAngles.x,0,Hips.transform.eulerAngles.z), false ) );
 			}
 		}
 
@@ -243,14 +242,15 @@ public class FreeKickGKScript : MonoBehaviour {
 		int RandomRegionY = Random.Range(0,ExtraScoreRegionYArray.Length);
 		Region region = RegionArray[ExtraScoreRegionXArray[RandomRegionX],ExtraScoreRegionYArray[RandomRegionY]];
 		
-		//Fit Regions To Goalpost Size
-		if(region.minX < (GoalPost.renderer.bounds.min.x + 0.3f))region.minX = GoalPost.renderer.bounds.min.x + 0.3f;
-		if(region.maxX > (GoalPost.renderer.bounds.max.x - 0.3f))region.maxX = GoalPost.renderer.bounds.max.x - 0.3f;
-		if(region.minY < (GoalPost.renderer.bounds.min.y + 0.3f))region.minY = GoalPost.renderer.bounds.min.y + 0.3f;
-		if(region.maxY > (GoalPost.renderer.bounds.max.y - 0.3f))region.maxY = GoalPost.renderer.bounds.max.y - 0.3f;
+		//Fit Regions To Goalpost Size, on copies: the region itself keeps its padding for the shots
+		float minX = region.minX, maxX = region.maxX, minY = region.minY, maxY = region.maxY;
+		if(minX < (GoalPost.renderer.bounds.min.x + 0.3f))minX = GoalPost.renderer.bounds.min.x + 0.3f;
+		if(maxX > (GoalPost.renderer.bounds.max.x - 0.3f))maxX = GoalPost.renderer.bounds.max.x - 0.3f;
+		if(minY < (GoalPost.renderer.bounds.min.y + 0.3f))minY = GoalPost.renderer.bounds.min.y + 0.3f;
+		if(maxY > (GoalPost.renderer.bounds.max.y - 0.3f))maxY = GoalPost.renderer.bounds.max.y - 0.3f;
 		
-		float x = Random.Range(region.minX,region.maxX);
-		float y = Random.Range(region.minY,region.maxY);
+		float x = Random.Range(minX,maxX);
+		float y = Random.Range(minY,maxY);
 		// The 0.1 drop keeps the pickup slightly below the sampled point. It can therefore sit up
 		// to 0.1 under the 0.3 bottom margin.
 		y = y-0.1f;
@@ -267,14 +267,15 @@ public class FreeKickGKScript : MonoBehaviour {
 		int RandomRegionY = Random.Range(0,ExtraLifeRegionYArray.Length);
 		Region region = RegionArray[ExtraLifeRegionXArray[RandomRegionX],ExtraLifeRegionYArray[RandomRegionY]];
 		
-		//Fit Regions To Goalpost Size
-		if(region.minX < (GoalPost.renderer.bounds.min.x + 0.3f))region.minX = GoalPost.renderer.bounds.min.x + 0.3f;
-		if(region.maxX > (GoalPost.renderer.bounds.max.x - 0.3f))region.maxX = GoalPost.renderer.bounds.max.x - 0.3f;
-		if(region.minY < (GoalPost.renderer.bounds.min.y + 0.3f))region.minY = GoalPost.renderer.bounds.min.y + 0.3f;
-		if(region.maxY > (GoalPost.renderer.bounds.max.y - 0.3f))region.maxY = GoalPost.renderer.bounds.max.y - 0.3f;
+		//Fit Regions To Goalpost Size, on copies: the region itself keeps its padding for the shots
+		float minX = region.minX, maxX = region.maxX, minY = region.minY, maxY = region.maxY;
+		if(minX < (GoalPost.renderer.bounds.min.x + 0.3f))minX = GoalPost.renderer.bounds.min.x + 0.3f;
+		if(maxX > (GoalPost.renderer.bounds.max.x - 0.3f))maxX = GoalPost.renderer.bounds.max.x - 0.3f;
+		if(minY < (GoalPost.renderer.bounds.min.y + 0.3f))minY = GoalPost.renderer.bounds.min.y + 0.3f;
+		if(maxY > (GoalPost.renderer.bounds.max.y - 0.3f))maxY = GoalPost.renderer.bounds.max.y - 0.3f;
 		
-		float x = Random.Range(region.minX,region.maxX);
-		float y = Random.Range(region.minY,region.maxY);
+		float x = Random.Range(minX,maxX);
+		float y = Random.Range(minY,maxY);
 		y = y-0.1f;
 		ExtraLife.transform.position = new Vector3(x,y,-60f);
 		for(int i=0;i<ExtraLife.transform.GetChildCount();i++){

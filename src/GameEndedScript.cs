@@ -491,8 +491,7 @@ public class GameEndedScript : MonoBehaviour
         }
         
         insertMatch(gMatch);
-        // A win gives 3 points. A draw updates no row at all, so the draw's goals and any draw
-        // points are not recorded.
+        // A win gives 3 points and a draw 1 to each side.
         if( gMatch.Goals1 > gMatch.Goals2 )
         {
             updateTeam(gMatch.Side1, gMatch.Goals1, gMatch.Goals2, 3);
@@ -502,6 +501,11 @@ public class GameEndedScript : MonoBehaviour
         {
             updateTeam(gMatch.Side1, gMatch.Goals1, gMatch.Goals2, 0);
             updateTeam(gMatch.Side2, gMatch.Goals2, gMatch.Goals1, 3);
+        }
+        else
+        {
+            updateTeam(gMatch.Side1, gMatch.Goals1, gMatch.Goals2, 1);
+            updateTeam(gMatch.Side2, gMatch.Goals2, gMatch.Goals1, 1);
         }
     }
 	

@@ -67,11 +67,11 @@ public class PenaltyGKScript : MonoBehaviour {
 			RegionArrayMaxYIndex = 3;
 		}
 
-		// Difficulty is divided by 20 and floored, so 0–19 gives level 0, 20–39 gives 1 and 100
-		// gives 5. Level 0 or anything above 5 matches no case in ChooseSide or
+		// Difficulty is divided by 20 and floored, so 0–39 gives level 1 (0–19 is raised to it)
+		// and 100 gives 5. Anything above 5 matches no case in ChooseSide or
 		// ChooseRightOrWrongRegion, leaving the threshold at 0, so the keeper always picks the
 		// right side and region.
-		GoalKeeperLevel = Mathf.FloorToInt (TeamContainer.mTeamDictionary[GameProperties.opposingTeam].mDifficulty / 20);
+		GoalKeeperLevel = Mathf.Max (1, Mathf.FloorToInt (TeamContainer.mTeamDictionary[GameProperties.opposingTeam].mDifficulty / 20));
 
 		// CurrentTurn "Ball" means the AI keeper model is used, and anything else means the
 		// player's keeper model. The model's body renderer is later used to size the middle

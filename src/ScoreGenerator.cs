@@ -63,9 +63,9 @@ public class ScoreGenerator {
 
 		KeyValuePair<int, int> rndScore = mScoresList[UnityEngine.Random.Range(0, mScoresList.Count)];
 
-		// Integer Range excludes the upper bound. With difficulties 3 and 2 the roll is 1 to 4,
-		// and team1 wins only on 1 or 2.
-		int diceRoll = UnityEngine.Random.Range(1, t1.mDifficulty + t2.mDifficulty);
+		// Integer Range excludes the upper bound. With difficulties 3 and 2 the roll is 0 to 4,
+		// and team1 wins on 0, 1 or 2: each team wins with the weight of its difficulty.
+		int diceRoll = UnityEngine.Random.Range(0, t1.mDifficulty + t2.mDifficulty);
 
 		if(diceRoll < t1.mDifficulty) {
 			finalScore = rndScore;

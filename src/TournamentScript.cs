@@ -219,6 +219,13 @@ public class TournamentScript : MonoBehaviour {
 	/// coin flip on a full tie. The result is stored as "Winner of" or "Runner of" for each group.
 	/// </summary>
 	private void determineKnockOutTeams(){
+		// Qualifiers already stored by an earlier visit at this stage are read back, not drawn
+		// and inserted again.
+		List<DBKnockOutTeam> storedTeams = dbManager.Query<DBKnockOutTeam>("SELECT * FROM KnockOutTeams");
+		if(storedTeams.Count > 0){
+			mIsPlayerPassed = storedTeams.Exists(t => t.TeamName == GameProperties.team);
+			return;
+		}
 		foreach (KeyValuePair<string,List<DBTeam>> kvGroup in mGroupsList){
 			// The placeholders start at 0 points and 0 goals, with no name, so the first real team
 			// is compared against these zero values.
@@ -373,10 +380,11 @@ public class TournamentScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// After the group stage is over, back goes to the main menu rather than to the groups screen.
+	/// After the group stage is over, or the tournament was reset on elimination, back goes to the
+	/// main menu rather than to the groups screen.
 	/// </summary>
 	public void onBackClicked() {
-		if(GameProperties.tournamentStage == 4)
+		if(GameProperties.tournamentStage == 4 || GameProperties.tournamentStage == 0)
 			Application.LoadLevel ("MainMenuScene");
 		else
 			Application.LoadLevel ("GroupsScene");

@@ -138,6 +138,7 @@ public class PracticeScript : MonoBehaviour {
 		 WhistleEndSource=WhistleEnd.GetComponent<AudioSource>();
 		
 		IndoorIndex="futsalBigField";
+		OutdoorIndex="futsalLittleField";
 		
 		InitScripts();
 		
@@ -389,7 +390,7 @@ public class PracticeScript : MonoBehaviour {
 		// The character clone is found by name, which includes the height string
 		// ("PlayerKickerP85(Clone)"). Changing PlayerKickerHeight changes the name looked up here.
 		PlayerKicker.transform.Find("PlayerKickerP"+PlayerKickerHeight+"(Clone)").localPosition=Vector3.zero;
-		PlayerKicker.transform.Find("PlayerKickerP"+PlayerKickerHeight+"(Clone)").localRotation=new Quaternion(0f,0,0,0);
+		PlayerKicker.transform.Find("PlayerKickerP"+PlayerKickerHeight+"(Clone)").localRotation=Quaternion.identity;
 		ResetBallOnSwitch();
 		
 		GoalTrigger.SetActive(true);
@@ -613,7 +614,7 @@ public class PracticeScript : MonoBehaviour {
 		int ballZCoordinate=(int)Random.Range(footballFieldRegion.minZ, footballFieldRegion.maxZ);
 		
 		Ball.transform.position=new Vector3(ballXCoordinate, 0.08f, ballZCoordinate);
-		Ball.transform.rotation=new Quaternion(0, 0, 0, 0);
+		Ball.transform.rotation=Quaternion.identity;
 		// Saved so that ResetBallOnSwitch can return the ball here.
 		InitialBallPosition=Ball.transform.position;
 	}
@@ -684,7 +685,7 @@ public class PracticeScript : MonoBehaviour {
 		Ball.rigidbody.angularVelocity=Vector3.zero;
 		
 		Ball.transform.position=InitialBallPosition;
-		Ball.transform.rotation=new Quaternion(0, 0, 0, 0);
+		Ball.transform.rotation=Quaternion.identity;
 	}
 	/// <summary>
 	/// Only the first object the ray hits is masked, and only one object per turn. It stays masked

@@ -67,6 +67,13 @@ public class ArcadeTests
 		Play.Do("wait 6");
 	}
 
+	/// <summary>The keeper's shot regions, each as its min and max x and y.</summary>
+	static string Regions(FreeKickGKScript k)
+	{
+		var a = (System.Array)typeof(FreeKickGKScript).GetField("RegionArray", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(k);
+		return string.Join(" ", a.Cast<object>().Select(r => string.Join(",", "minX maxX minY maxY".Split(' ').Select(f => r.GetType().GetField(f).GetValue(r)))));
+	}
+
 	static string Balls(ArcadeScript c) { return c.PlayerShotCounter + "/" + new[] { "Ball1", "Ball2", "Ball3" }.Count(n => Label(n) != null); }
 
 	[Fact]
@@ -75,6 +82,7 @@ public class ArcadeTests
 		ArcadeScript c = StartArcade();
 		BallController bc = Ball.GetComponent<BallController>();
 		FreeKickGKScript k = c.AIFreeKickGK.GetComponent<FreeKickGKScript>();
+		string regions = Regions(k);
 		Play.Do(Shot(0f), "wait 6");
 		var seen = new List<string>();
 		for (int i = 0; i < 5; i++)
@@ -93,6 +101,7 @@ public class ArcadeTests
 		k.SpawnExtraLife();
 		Through(k.ExtraLife);
 		Assert.Equal(new[] { "4/3", "3/2", "4/3" }, new[] { capped, missed, Balls(c) });
+		Assert.Equal(regions, Regions(k));
 		Play.NoErrors();
 	}
 

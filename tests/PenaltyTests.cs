@@ -1,6 +1,7 @@
 // Jobs 13, 15, 19 and the 5on5 result panel of 16: the penalty match played through the host.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using SimpleSQL;
 using UnityEngine;
@@ -153,6 +154,38 @@ public class PenaltyTests
 		Assert.Equal(score, c.PlayerScore);
 		Assert.Contains("OwnScore=0" + score, Shows);
 		Assert.Contains("Own1=" + (score == 1 ? "goal" : "miss") + " | Label=PAUSE | Label=" + indicator, Shows);
+	}
+
+	/// <summary>The ball's touch handler called as EasyTouch calls it, at height y above the ball's screen point, then a frame.</summary>
+	static void Touch(BallController b, string handler, float y)
+	{
+		typeof(BallController).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(b, new object[] { new Gesture { position = new Vector2(640f, y), pickObject = b.gameObject } });
+		Play.Do("wait 0.02");
+	}
+
+	[Fact]
+	public void ASwipeCancelledAfterItsCountdownStartedDoesNotCutTheNextSwipeShort()
+	{
+		Start();
+		BallController b = Play.Find<BallController>();
+		Touch(b, "On_SwipeStart", 166f); Touch(b, "On_Swipe", 330f); Touch(b, "On_Swipe", 100f);
+		Play.Do("wait 0.5");
+		Touch(b, "On_SwipeStart", 166f);
+		Play.Do("wait 1.2");
+		Touch(b, "On_Swipe", 330f); Touch(b, "On_SwipeEnd", 330f);
+		Assert.True(Private<bool>(b, "mBIsKicked"));
+		Play.NoErrors();
+	}
+
+	[Theory]
+	[InlineData("onPenaltyClick", "PenaltyScene")]
+	[InlineData("onFreeKickClick", "FreeKickScene")]
+	public void KeeperOfATeamUnderTwentyPlaysAtTheFirstLevel(string kick, string scene)
+	{
+		Play.Match<MonoBehaviour>(kick, scene, 1, "UAE");
+		var levels = Object.FindObjectsOfType<PenaltyGKScript>().Select(k => k.GoalKeeperLevel).Concat(Object.FindObjectsOfType<FreeKickGKScript>().Select(k => k.GoalKeeperLevel)).ToList();
+		Assert.NotEmpty(levels);
+		Assert.All(levels, l => Assert.Equal(1, l));
 	}
 
 	[Fact]

@@ -31,11 +31,11 @@ public static class Play
 		}
 	}
 
-	/// <summary>A 5on5 match of Brazil against Germany, opened from the menu with that kick's button, its intro over.</summary>
-	public static T Match<T>(string kick, string scene, int seed) where T : UnityEngine.Object
+	/// <summary>A 5on5 match of Brazil against Germany (or the opponent given), opened from the menu with that kick's button, its intro over.</summary>
+	public static T Match<T>(string kick, string scene, int seed, string opponent = "Germany") where T : UnityEngine.Object
 	{
 		Boot(null, seed);
-		GameProperties.team = "Brazil"; GameProperties.opposingTeam = "Germany";
+		GameProperties.team = "Brazil"; GameProperties.opposingTeam = opponent;
 		Do("wait 5", "press MainMenuScript.onMatchClicked", "press PlayModeScript." + kick, "press GameSettingsSceneScript.onPlayClicked", "wait 8");
 		Assert.Equal(scene, Scene);
 		return Find<T>();

@@ -136,7 +136,7 @@ public class TournamentProgressTests
 	}
 
 	[Fact]
-	public void AWinGivesThreePointsALossOrADrawNone()
+	public void AWinGivesThreePointsADrawOneEachALossNone()
 	{
 		GameEndedScript e = Panel(1, db => { });
 		e.fillCurrentMatch(2, 2, 10);
@@ -147,7 +147,9 @@ public class TournamentProgressTests
 		Assert.Equal(new[] { "1 Brazil Croatia 2 2", "2 Brazil Mexico 3 1", "3 Cameroon Brazil 2 0" },
 			rows.Where(r => r.Side1 == "Brazil" || r.Side2 == "Brazil").Select(r => r.MatchLevel + " " + r.Side1 + " " + r.Side2 + " " + r.Goals1 + " " + r.Goals2));
 		foreach (DBTeam t in Db.Query<DBTeam>("SELECT * FROM Teams"))
-			Assert.Equal(3 * rows.Count(r => r.Side1 == t.TeamName && r.Goals1 > r.Goals2 || r.Side2 == t.TeamName && r.Goals2 > r.Goals1), t.Points);
+			Assert.Equal(3 * rows.Count(r => r.Side1 == t.TeamName && r.Goals1 > r.Goals2 || r.Side2 == t.TeamName && r.Goals2 > r.Goals1)
+				+ rows.Count(r => (r.Side1 == t.TeamName || r.Side2 == t.TeamName) && r.Goals1 == r.Goals2), t.Points);
+		Assert.Equal((4, 5, 5), Db.Query<DBTeam>("SELECT * FROM Teams WHERE TeamName = 'Brazil'").Select(t => (t.Points, t.GoalsFor, t.GoalsAgainst)).Single());
 	}
 
 	[Theory]
@@ -161,6 +163,22 @@ public class TournamentProgressTests
 		List<KeyValuePair<int, int>> s = Enumerable.Range(0, 400).Select(i => g.generateScores("Brazil", "Iran")).ToList();
 		Assert.DoesNotContain(s, x => x.Key == x.Value);
 		Assert.InRange(s.Count(x => x.Key < x.Value), 1, s.Count(x => x.Key > x.Value) - 1);
+	}
+
+	[Fact]
+	public void SimulatedSidesOfEqualDifficultyWinEquallyOften()
+	{
+		UnityEngine.Random.seed = 1;
+		GameProperties.playMode = "penalty";
+		Team spain = TeamContainer.mTeamDictionary["Spain"], argentina = TeamContainer.mTeamDictionary["Argentina"];
+		int difficulty = spain.mDifficulty;
+		spain.mDifficulty = argentina.mDifficulty = 1;
+		try
+		{
+			var g = new ScoreGenerator();
+			Assert.InRange(Enumerable.Range(0, 400).Select(i => g.generateScores("Spain", "Argentina")).Count(s => s.Key > s.Value), 160, 240);
+		}
+		finally { spain.mDifficulty = argentina.mDifficulty = difficulty; }
 	}
 
 	[Fact]

@@ -206,6 +206,10 @@ public class TournamentScreensTests
 		Assert.Equal(("Winner of Group A", "Runner of Group A"), (ko[0].State1, ko[1].State1));
 		Play.Do("press TournamentScript.onPopupOkClicked", "press TournamentScript.onStartClick");
 		Assert.Equal(("KnockOutScene", "Spain"), (Play.Scene, GameProperties.opposingTeam));
+		Application.LoadLevel("TournamentScene");
+		Play.Do("wait 0.1", "press TournamentScript.onStartClick");
+		Assert.Equal("KnockOutScene", Play.Scene);
+		Assert.Equal(ko.Select(r => r.TeamName + r.State1), Rows<DBKnockOutTeam>("KnockOutTeams").Select(r => r.TeamName + r.State1));
 		Db.Execute("DELETE FROM KnockOutTeams");
 		Db.Execute("UPDATE Player SET CurrentTeam = ?", "Croatia");
 		Application.LoadLevel("TournamentScene");
@@ -215,6 +219,8 @@ public class TournamentScreensTests
 		Assert.False(t.mStartButton.activeSelf);
 		Assert.Equal(0, GameProperties.tournamentStage);
 		Assert.Empty(Rows<DBTeam>("Teams"));
+		Play.Do("press TournamentScript.onBackClicked");
+		Assert.Equal("MainMenuScene", Play.Scene);
 		Play.NoErrors();
 	}
 
