@@ -202,7 +202,7 @@ public class BallController : MonoBehaviour{
 		}
 		if(PlayerKickerAnimator!=null && bGKShouldLookAtBall){
 			PlayerKickerAnimator.SetLookAtWeight(0.5f);
-			PlayerKickerAnimator.SetLookAtPosition(this.gameObject.transform.position);
+			PlayerKickerAnimator.SetLookAtPosition(this.transform.position);
 		}
 	}
 	
@@ -445,7 +445,7 @@ public class BallController : MonoBehaviour{
 						// The x error is clamped to ±mBendForceLimit before scaling. With the
 						// defaults, the largest change per step is 0.5*160.6, about 80 units of x
 						// velocity.
-						mBendForce=(mPointList[mListIndex].x-transform.position.x);
+						mBendForce=mPointList[mListIndex].x-transform.position.x;
 						if(mBendForce>mBendForceLimit){
 							Debug.Log("LIMITED : "+mBendForce);
 							mBendForce=mBendForceLimit;
@@ -494,13 +494,13 @@ public class BallController : MonoBehaviour{
 	    // This is the initial direction of the shot: the vector from the path start to the
 	    // quarter-way point. Count/4 is integer division, so paths shorter than 4 points use index
 	    // 0 and give a zero vector.
-	    Vector3 retVec=mPointList[Mathf.FloorToInt(mPointList.Count/4)]-mPointList[0];
+	    Vector3 initialDirection=mPointList[Mathf.FloorToInt(mPointList.Count/4)]-mPointList[0];
 
         // Extends the initial direction in a straight line to the z of the path end. The result is
-        // where the ball would go with no bend. It divides by retVec.z, so a zero z gives Infinity
-        // or NaN.
-        float projectedX=transform.position.x+retVec.x*((mPointList[mPointList.Count-1].z-mPointList[0].z)/retVec.z);
-        float projectedY=transform.position.y+retVec.y*((mPointList[mPointList.Count-1].z-mPointList[0].z)/retVec.z);
+        // where the ball would go with no bend. It divides by initialDirection.z, so a zero z gives
+        // Infinity or NaN.
+        float projectedX=transform.position.x+initialDirection.x*((mPointList[mPointList.Count-1].z-mPointList[0].z)/initialDirection.z);
+        float projectedY=transform.position.y+initialDirection.y*((mPointList[mPointList.Count-1].z-mPointList[0].z)/initialDirection.z);
         Debug.DrawLine(transform.position,new Vector3(projectedX,projectedY,mPointList[mPointList.Count-1].z),Color.magenta,9999f,false);
         Debug.DrawLine(transform.position,mPointList[Mathf.FloorToInt(mPointList.Count/4)],Color.green,9999f,false);
         //decide where to go
@@ -804,11 +804,11 @@ public class BallController : MonoBehaviour{
         for(float t=0;t<1;t+=0.025f){
             float oneMinusT=1f-t;
             float tt=t*t;
-            float ooMinusTT=oneMinusT*oneMinusT;
-            float ooMinusTTT=ooMinusTT*oneMinusT;
+            float oneMinusTT=oneMinusT*oneMinusT;
+            float oneMinusTTT=oneMinusTT*oneMinusT;
             float ttt=tt*t;
-            Vector3 result=ooMinusTTT*p0;
-            result+=3*ooMinusTT*t*p1;
+            Vector3 result=oneMinusTTT*p0;
+            result+=3*oneMinusTT*t*p1;
             result+=3*oneMinusT*tt*p2;
             result+=ttt*p3;
             mPointList.Add(result);
@@ -1199,10 +1199,10 @@ public class BallController : MonoBehaviour{
     string DecideKickAnimation(Vector2 KickPoint){
         string animationTrigger=String.Empty;
         animationTrigger="KickerPack"+mKickerAnimationPackNumber+"_";
-        int maxPack=mKickerAnimationPackDictionary[mKickerAnimationPackNumber];
-        int selectedPack=UnityEngine.Random.Range(0,maxPack);
-        animationTrigger+=(selectedPack+1).ToString()+"_";
-        if(KickPoint.y>=GoalPost.transform.renderer.bounds.center.y){
+        int animationCount=mKickerAnimationPackDictionary[mKickerAnimationPackNumber];
+        int selectedAnimation=UnityEngine.Random.Range(0,animationCount);
+        animationTrigger+=(selectedAnimation+1).ToString()+"_";
+        if(KickPoint.y>=GoalPost.renderer.bounds.center.y){
             animationTrigger+="Up_";
         }else{
             animationTrigger+="Down_";
@@ -1265,8 +1265,8 @@ public class BallController : MonoBehaviour{
 		float tutorialHandY;
 		// The tutorial hand is kept 0.4 below the top of the goal's bounds when the target point
 		// is above the goal.
-		if(mPointForGK.y>=GoalPost.transform.renderer.bounds.max.y){
-			tutorialHandY=GoalPost.transform.renderer.bounds.max.y-0.4f;
+		if(mPointForGK.y>=GoalPost.renderer.bounds.max.y){
+			tutorialHandY=GoalPost.renderer.bounds.max.y-0.4f;
 		}else{
 			tutorialHandY=mPointForGK.y;
 		}
@@ -1300,8 +1300,8 @@ public class BallController : MonoBehaviour{
 		if(GameProperties.gameMode=="5on5"||GameProperties.gameMode=="tournament"){
 			if(GameProperties.playMode=="freekick"){
 				foreach(GameObject block in mFiveonFiveFreekickScript.BlockList){
-					int shouldJump=UnityEngine.Random.Range(0,2);
-					if(shouldJump==0){
+					int coinFlip=UnityEngine.Random.Range(0,2);
+					if(coinFlip==0){
 						block.GetComponent<Block>().BlockJump();
 					}else{
 						StartCoroutine(BlockIdleCoroutine(block));
@@ -1311,8 +1311,8 @@ public class BallController : MonoBehaviour{
 		}else if(GameProperties.gameMode=="arcade"){
 			if(GameProperties.playMode=="freekick"){
 				foreach(GameObject block in mArcadeScript.BlockList){
-					int shouldJump=UnityEngine.Random.Range(0,2);
-					if(shouldJump==0){
+					int coinFlip=UnityEngine.Random.Range(0,2);
+					if(coinFlip==0){
 						block.GetComponent<Block>().BlockJump();
 					}else{
 						StartCoroutine(BlockIdleCoroutine(block));
@@ -1334,7 +1334,7 @@ public class BallController : MonoBehaviour{
 		GameObject kickSound=ChooseKickSound();
 		kickSound.audio.volume=GameProperties.SoundVolume;
 		kickSound.audio.Play();
-		Vector3 retVec=mPointList[Mathf.FloorToInt(mPointList.Count/4)]-mPointList[0];
+		Vector3 kickForce=mPointList[Mathf.FloorToInt(mPointList.Count/4)]-mPointList[0];
 		
 		float xDistance=this.transform.position.x-GoalPost.transform.position.x;
 		float zDistance=this.transform.position.z-GoalPost.transform.position.z;
@@ -1367,25 +1367,25 @@ public class BallController : MonoBehaviour{
 
         // The force is the initial swipe direction divided by swipe duration. A faster swipe hits
         // harder. A zero swipeTime would make this infinite.
-        retVec/=swipeTime;
-        retVec.y=retVec.y*mYMultiplier;
+        kickForce/=swipeTime;
+        kickForce.y=kickForce.y*mYMultiplier;
         
         
         
         // Clamps the force magnitude into [min, max] while keeping its direction. Example with the
         // defaults: a magnitude of 100 scales by 0.5 down to 50, and a magnitude of 10 scales by 2
         // up to 20. A zero vector divides by zero here.
-        if(retVec.magnitude>mForceMagnitudeMaxLimit){
-            float scaleVal=mForceMagnitudeMaxLimit/retVec.magnitude;
-            retVec.Scale(new Vector3(scaleVal,scaleVal,scaleVal));
-        }else if(retVec.magnitude<mForceMagnitudeMinLimit){
-            float scaleVal=mForceMagnitudeMinLimit/retVec.magnitude;
-            retVec.Scale(new Vector3(scaleVal,scaleVal,scaleVal));
+        if(kickForce.magnitude>mForceMagnitudeMaxLimit){
+            float scaleVal=mForceMagnitudeMaxLimit/kickForce.magnitude;
+            kickForce.Scale(new Vector3(scaleVal,scaleVal,scaleVal));
+        }else if(kickForce.magnitude<mForceMagnitudeMinLimit){
+            float scaleVal=mForceMagnitudeMinLimit/kickForce.magnitude;
+            kickForce.Scale(new Vector3(scaleVal,scaleVal,scaleVal));
             
         }
     	// mForceFactor and mYMultiplier were already scaled per location in Start. For example, a
     	// freekick in the stadium doubles the force and multiplies y by 1.4.
-    	rigidbody.AddForce(retVec*mForceFactor);
+    	rigidbody.AddForce(kickForce*mForceFactor);
     	bIsShot=true;
     	// MissTimer decides the outcome after a delay, whether or not the goal trigger has been
     	// hit by then.

@@ -3,21 +3,21 @@ using System.Collections;
 using System.Collections.Generic;
 public class FiveonFiveFreekickScript : MonoBehaviour
 {
-    float StadiumBallDistanceToBallCameraHypotenouse = 20;
-    float StadiumBallDistanceToGoalPostCameraHypotenouse = 12;
-    float StadiumKickerDistanceToCameraHypotenouse = 3f;
+    float StadiumBallDistanceToBallCameraHypotenuse = 20;
+    float StadiumBallDistanceToGoalPostCameraHypotenuse = 12;
+    float StadiumKickerDistanceToCameraHypotenuse = 3f;
     float StadiumBarrageMinZDistance = 9.15f;
     float StadiumBarrageMaxZDistance = 12.15f;
 
-    float IndoorBallDistanceToBallCameraHypotenouse = 10;
-    float IndoorBallDistanceToGoalPostCameraHypotenouse = 8;
-    float IndoorKickerDistanceToCameraHypotenouse = 1.4f;
+    float IndoorBallDistanceToBallCameraHypotenuse = 10;
+    float IndoorBallDistanceToGoalPostCameraHypotenuse = 8;
+    float IndoorKickerDistanceToCameraHypotenuse = 1.4f;
     float IndoorBarrageMinZDistance = 3;
     float IndoorBarrageMaxZDistance = 5;
 
-    float OutdoorBallDistanceToBallCameraHypotenouse = 20;
-    float OutdoorBallDistanceToGoalPostCameraHypotenouse = 12;
-    float OutdoorKickerDistanceToCameraHypotenouse = 3f;
+    float OutdoorBallDistanceToBallCameraHypotenuse = 20;
+    float OutdoorBallDistanceToGoalPostCameraHypotenuse = 12;
+    float OutdoorKickerDistanceToCameraHypotenuse = 3f;
     private GameObject HalfField;
     private GameObject PenaltyArea;
     private GameObject GoalPost;
@@ -318,7 +318,7 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         {
             if ( ReplayProgressSlider != null && EZReplayManager.get.getCurrentAction() == ActionMode.PLAY )
             {
-                ReplayProgressSlider.value = ( float )EZReplayManager.get.recorderPosition / ( float )EZReplayManager.get.maxPositions;
+                ReplayProgressSlider.value = ( float )EZReplayManager.get.recorderPosition / EZReplayManager.get.maxPositions;
             }
 
             // The automatic switches apply only while the replay button is visible. Once the user
@@ -538,16 +538,16 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         {
             if ( !isReplay )
             {
-                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
                 ChangeAlpha( PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material, 0.5f );
                 PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/body" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
                 ChangeAlpha( PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/body" ).renderer.material, 0.2f );
-                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/kit" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/kit" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
                 ChangeAlpha( PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/kit" ).renderer.material, 0.5f );
 
                 foreach ( var block in BlockList )
                 {
-                    block.transform.Find( "shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+                    block.transform.Find( "shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
                     ChangeAlpha( block.transform.Find( "shoes" ).renderer.material, 0.5f );
                     block.transform.Find( "body" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
                     ChangeAlpha( block.transform.Find( "body" ).renderer.material, 0.2f );
@@ -556,15 +556,15 @@ public class FiveonFiveFreekickScript : MonoBehaviour
             }          
             else
             {
-                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
                 ChangeAlpha( PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/shoes" ).renderer.material, 1.0f );
                 PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/body" ).renderer.material.shader = Shader.Find( "Mobile/Diffuse" );
-                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/kit" ).renderer.material.shader = Shader.Find( "Mobile/Diffuse" ); ;
+                PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)/kit" ).renderer.material.shader = Shader.Find( "Mobile/Diffuse" );
                
 
                 foreach ( var block in BlockList )
                 {
-                    block.transform.Find( "shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+                    block.transform.Find( "shoes" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
                     ChangeAlpha( block.transform.Find( "shoes" ).renderer.material, 1.0f );
                     block.transform.Find( "body" ).renderer.material.shader = Shader.Find( "Mobile/Diffuse" );
                     WaitForKit( block, true );
@@ -581,7 +581,7 @@ public class FiveonFiveFreekickScript : MonoBehaviour
     {
         if ( !isReplay )
         {
-            block.transform.Find( "kit" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" ); ;
+            block.transform.Find( "kit" ).renderer.material.shader = Shader.Find( "Transparent/VertexLit" );
             ChangeAlpha( block.transform.Find( "kit" ).renderer.material, 0.5f );
         }
         else
@@ -594,10 +594,10 @@ public class FiveonFiveFreekickScript : MonoBehaviour
     /// Changes alpha of a material
     /// </summary>
     /// <param name="mat">material</param>
-    /// <param name="a">alpha</param>
-    public void ChangeAlpha( Material mat, float a )
+    /// <param name="alpha">alpha</param>
+    public void ChangeAlpha( Material mat, float alpha )
     {
-        mat.color = new Color( mat.color.r, mat.color.g, mat.color.b, a );
+        mat.color = new Color( mat.color.r, mat.color.g, mat.color.b, alpha );
     }
 
     /// <summary>
@@ -862,22 +862,22 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         float ballDistanceToGoalPost = Mathf.Sqrt( ( ballXPos - goalPostXPos ) * ( ballXPos - goalPostXPos ) + ( ballZPos - goalPostZPos ) * ( ballZPos - goalPostZPos ) );
         if ( GameProperties.locationType == "stadium" )
         {
-            h = StadiumKickerDistanceToCameraHypotenouse + ballDistanceToGoalPost;
+            h = StadiumKickerDistanceToCameraHypotenuse + ballDistanceToGoalPost;
         }
         else if ( GameProperties.locationType == "indoor" )
         {
-            h = IndoorKickerDistanceToCameraHypotenouse + ballDistanceToGoalPost;
+            h = IndoorKickerDistanceToCameraHypotenuse + ballDistanceToGoalPost;
         }
         else if ( GameProperties.locationType == "outdoor" )
         {
-            h = OutdoorKickerDistanceToCameraHypotenouse + ballDistanceToGoalPost;
+            h = OutdoorKickerDistanceToCameraHypotenuse + ballDistanceToGoalPost;
         }
 
         float deltaZ = ballZPos - goalPostZPos;
-        float newBallZGoalPost = ( deltaZ ) * h / ballDistanceToGoalPost;
+        float newBallZGoalPost = deltaZ * h / ballDistanceToGoalPost;
 
         float deltaX = ballXPos - goalPostXPos;
-        float newBallXGoalPost = ( deltaX ) * h / ballDistanceToGoalPost;
+        float newBallXGoalPost = deltaX * h / ballDistanceToGoalPost;
 
         float x1 = newBallXGoalPost + goalPostXPos;
         float y1 = 0;
@@ -986,7 +986,7 @@ public class FiveonFiveFreekickScript : MonoBehaviour
     /// <param name="ReplayCameraType">Wide or Emotin</param>
     private void SwitchReplayCameras( string ReplayCameraType )
     {
-        int num = 0;
+        int cameraIndex = 0;
         if ( ReplayCameraType == "Wide" )
         {
             // One draw in six picks wide camera 2. Otherwise camera 0 or 1 is picked evenly, and
@@ -994,44 +994,44 @@ public class FiveonFiveFreekickScript : MonoBehaviour
             int wideCamRnd = Random.Range( 0, 6 );
             if ( wideCamRnd == 0 ) //low probability cam for random cam
             {
-                num = 2;
+                cameraIndex = 2;
             }
             else
             {
-                num = Random.Range( 0, 2 );
+                cameraIndex = Random.Range( 0, 2 );
             }
 
-            if ( num == 0 || num == 1 )
+            if ( cameraIndex == 0 || cameraIndex == 1 )
             {
-                WideCameras[ num ].transform.LookAt( new Vector3( InitialBallPosition.x, 0.2f, InitialBallPosition.z ) );
+                WideCameras[ cameraIndex ].transform.LookAt( new Vector3( InitialBallPosition.x, 0.2f, InitialBallPosition.z ) );
             }
 
             if ( ActiveReplayCamera != null )
                 ActiveReplayCamera.gameObject.SetActive( false );
 
-            WideCameras[ num ].gameObject.SetActive( true );
-            ActiveReplayCamera = WideCameras[ num ];
+            WideCameras[ cameraIndex ].gameObject.SetActive( true );
+            ActiveReplayCamera = WideCameras[ cameraIndex ];
 
         }
         else if ( ActiveReplayCamera != null && ReplayCameraType == "Emotion" )
         {
             if ( CurrentTurn == "Ball" )
             {
-                num = 0;
-                EmotionCameras[ num ].transform.position = new Vector3( ( GoalPost.transform.position.x + PlayerKicker.transform.position.x ) / 2, 1, PlayerKicker.transform.position.z - 3.5f );
-                EmotionCameras[ num ].transform.LookAt( new Vector3( InitialPlayerKickerPosition.x, InitialPlayerKickerPosition.y + 2, InitialPlayerKickerPosition.z ) );
+                cameraIndex = 0;
+                EmotionCameras[ cameraIndex ].transform.position = new Vector3( ( GoalPost.transform.position.x + PlayerKicker.transform.position.x ) / 2, 1, PlayerKicker.transform.position.z - 3.5f );
+                EmotionCameras[ cameraIndex ].transform.LookAt( new Vector3( InitialPlayerKickerPosition.x, InitialPlayerKickerPosition.y + 2, InitialPlayerKickerPosition.z ) );
             }
             else if ( CurrentTurn == "GK" )
             {
-                num = 1;
-                EmotionCameras[ num ].transform.LookAt( new Vector3( InitialGKPosition.x, InitialGKPosition.y + 2, InitialGKPosition.z ) );
+                cameraIndex = 1;
+                EmotionCameras[ cameraIndex ].transform.LookAt( new Vector3( InitialGKPosition.x, InitialGKPosition.y + 2, InitialGKPosition.z ) );
             }
 
             if ( ActiveReplayCamera != null )
                 ActiveReplayCamera.gameObject.SetActive( false );
 
-            EmotionCameras[ num ].gameObject.SetActive( true );
-            ActiveReplayCamera = EmotionCameras[ num ];
+            EmotionCameras[ cameraIndex ].gameObject.SetActive( true );
+            ActiveReplayCamera = EmotionCameras[ cameraIndex ];
         }
     }
 
@@ -1068,21 +1068,21 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         }
         else if ( GameProperties.locationType == "stadium" )
         {
-            float val = 0.5f;
+            float gkOffsetZ = 0.5f;
             // A ratio of |dx/dz| of 1.5 or more means a wide angle shot, and the goalkeeper then
             // stands 1.2 instead of 0.5 from the goal. For example, dx = 15 and dz = 8 gives
             // 1.875.
             if ( Mathf.Abs( ( Ball.transform.position.x - GoalPost.transform.position.x ) / ( Ball.transform.position.z - GoalPost.transform.position.z ) ) >= 1.5f )
             {
-                val += 0.7f;
+                gkOffsetZ += 0.7f;
             }
 
             // With at most one block the goalkeeper stays centred. With a wall he moves halfway
             // toward the post on the far side from the ball, which the wall does not cover.
             if ( BlockNumber <= 1 )
             {
-                PlayerFreeKickGK.transform.position = new Vector3( 0, PlayerFreeKickGK.transform.position.y, GoalPost.transform.position.z + val );
-                AIFreeKickGK.transform.position = new Vector3( 0, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + val );
+                PlayerFreeKickGK.transform.position = new Vector3( 0, PlayerFreeKickGK.transform.position.y, GoalPost.transform.position.z + gkOffsetZ );
+                AIFreeKickGK.transform.position = new Vector3( 0, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + gkOffsetZ );
                 PlayerFreeKickGK.transform.Find( GameProperties.locationType + "_freekickPlayerGK(Clone)" ).localPosition = new Vector3( 0, 0, 0 );
 
                 AIFreeKickGK.transform.Find( GameProperties.locationType + "_freekickAIGK(Clone)" ).localPosition = new Vector3( 0, 0, 0 );
@@ -1093,16 +1093,16 @@ public class FiveonFiveFreekickScript : MonoBehaviour
                 if ( Ball.transform.position.x <= GoalPost.transform.position.x )
                 {
                     PlayerFreeKickGK.transform.position =
-                        new Vector3( ( GoalPost.transform.renderer.bounds.max.x + GoalPost.transform.position.x ) / 2, PlayerFreeKickGK.transform.position.y, GoalPost.transform.position.z + val );
+                        new Vector3( ( GoalPost.renderer.bounds.max.x + GoalPost.transform.position.x ) / 2, PlayerFreeKickGK.transform.position.y, GoalPost.transform.position.z + gkOffsetZ );
                     AIFreeKickGK.transform.position =
-                        new Vector3( ( GoalPost.transform.renderer.bounds.max.x + GoalPost.transform.position.x ) / 2, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + val );
+                        new Vector3( ( GoalPost.renderer.bounds.max.x + GoalPost.transform.position.x ) / 2, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + gkOffsetZ );
                 }
                 else
                 {
                     PlayerFreeKickGK.transform.position =
-                        new Vector3( ( GoalPost.transform.renderer.bounds.min.x + GoalPost.transform.position.x ) / 2, PlayerFreeKickGK.transform.position.y, GoalPost.transform.position.z + val );
+                        new Vector3( ( GoalPost.renderer.bounds.min.x + GoalPost.transform.position.x ) / 2, PlayerFreeKickGK.transform.position.y, GoalPost.transform.position.z + gkOffsetZ );
                     AIFreeKickGK.transform.position =
-                        new Vector3( ( GoalPost.transform.renderer.bounds.min.x + GoalPost.transform.position.x ) / 2, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + val );
+                        new Vector3( ( GoalPost.renderer.bounds.min.x + GoalPost.transform.position.x ) / 2, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + gkOffsetZ );
                 }
             }
         }
@@ -1129,39 +1129,39 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         {
             if ( footballFieldLocationChanceNumber < HighProbabilityNumber )
             {
-                int decisionNumber = Random.Range( 0, HighProbabilityFootballFieldRegionList.Count );
-                footballFieldRegion = HighProbabilityFootballFieldRegionList[ decisionNumber ];
+                int regionIndex = Random.Range( 0, HighProbabilityFootballFieldRegionList.Count );
+                footballFieldRegion = HighProbabilityFootballFieldRegionList[ regionIndex ];
             }
             else
             {
-                int decisionNumber = Random.Range( 0, LowProbabilityFootballFieldRegionList.Count );
-                footballFieldRegion = LowProbabilityFootballFieldRegionList[ decisionNumber ];
+                int regionIndex = Random.Range( 0, LowProbabilityFootballFieldRegionList.Count );
+                footballFieldRegion = LowProbabilityFootballFieldRegionList[ regionIndex ];
             }
         }
         else if ( GameProperties.locationType == "indoor" )
         {
             if ( footballFieldLocationChanceNumber < HighProbabilityNumber )
             {
-                int decisionNumber2 = Random.Range( 0, HighProbabilityIndoorRegionList.Count );
-                footballFieldRegion = HighProbabilityIndoorRegionList[ decisionNumber2 ];
+                int regionIndex = Random.Range( 0, HighProbabilityIndoorRegionList.Count );
+                footballFieldRegion = HighProbabilityIndoorRegionList[ regionIndex ];
             }
             else
             {
-                int decisionNumber2 = Random.Range( 0, LowProbabilityIndoorRegionList.Count );
-                footballFieldRegion = LowProbabilityIndoorRegionList[ decisionNumber2 ];
+                int regionIndex = Random.Range( 0, LowProbabilityIndoorRegionList.Count );
+                footballFieldRegion = LowProbabilityIndoorRegionList[ regionIndex ];
             }
         }
         else if ( GameProperties.locationType == "outdoor" )
         {
             if ( footballFieldLocationChanceNumber < HighProbabilityNumber )
             {
-                int decisionNumber3 = Random.Range( 0, HighProbabilityOutdoorRegionList.Count );
-                footballFieldRegion = HighProbabilityOutdoorRegionList[ decisionNumber3 ];
+                int regionIndex = Random.Range( 0, HighProbabilityOutdoorRegionList.Count );
+                footballFieldRegion = HighProbabilityOutdoorRegionList[ regionIndex ];
             }
             else
             {
-                int decisionNumber3 = Random.Range( 0, LowProbabilityOutdoorRegionList.Count );
-                footballFieldRegion = LowProbabilityOutdoorRegionList[ decisionNumber3 ];
+                int regionIndex = Random.Range( 0, LowProbabilityOutdoorRegionList.Count );
+                footballFieldRegion = LowProbabilityOutdoorRegionList[ regionIndex ];
             }
         }
 
@@ -1273,21 +1273,21 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         float ballDistanceToGoalPost = Mathf.Sqrt( ( ballXPos - goalPostXPos ) * ( ballXPos - goalPostXPos ) + ( ballZPos - goalPostZPos ) * ( ballZPos - goalPostZPos ) );
         if ( GameProperties.locationType == "stadium" )
         {
-            h = StadiumBallDistanceToGoalPostCameraHypotenouse + ballDistanceToGoalPost;
+            h = StadiumBallDistanceToGoalPostCameraHypotenuse + ballDistanceToGoalPost;
         }
         else if ( GameProperties.locationType == "indoor" )
         {
-            h = IndoorBallDistanceToGoalPostCameraHypotenouse + ballDistanceToGoalPost;
+            h = IndoorBallDistanceToGoalPostCameraHypotenuse + ballDistanceToGoalPost;
         }
         else if ( GameProperties.locationType == "outdoor" )
         {
-            h = OutdoorBallDistanceToGoalPostCameraHypotenouse + ballDistanceToGoalPost;
+            h = OutdoorBallDistanceToGoalPostCameraHypotenuse + ballDistanceToGoalPost;
         }
         float deltaZ = ballZPos - goalPostZPos;
-        float newBallZGoalPost = ( deltaZ ) * h / ballDistanceToGoalPost;
+        float newBallZGoalPost = deltaZ * h / ballDistanceToGoalPost;
 
         float deltaX = ballXPos - goalPostXPos;
-        float newBallXGoalPost = ( deltaX ) * h / ballDistanceToGoalPost;
+        float newBallXGoalPost = deltaX * h / ballDistanceToGoalPost;
 
         // This is mirrored from the ball toward and past the goal. With the ball at z = 20 and the
         // stadium extra of 12, h = 32, so the camera lands at z = -12, 12 m behind the goal,
@@ -1315,22 +1315,22 @@ public class FiveonFiveFreekickScript : MonoBehaviour
 
         if ( GameProperties.locationType == "stadium" )
         {
-            h = StadiumBallDistanceToBallCameraHypotenouse + ballDistanceToGoalPost;
+            h = StadiumBallDistanceToBallCameraHypotenuse + ballDistanceToGoalPost;
         }
         else if ( GameProperties.locationType == "indoor" )
         {
-            h = IndoorBallDistanceToBallCameraHypotenouse + ballDistanceToGoalPost;
+            h = IndoorBallDistanceToBallCameraHypotenuse + ballDistanceToGoalPost;
         }
         else if ( GameProperties.locationType == "outdoor" )
         {
-            h = OutdoorBallDistanceToBallCameraHypotenouse + ballDistanceToGoalPost;
+            h = OutdoorBallDistanceToBallCameraHypotenuse + ballDistanceToGoalPost;
         }
 
         float deltaZ = ballZPos - goalPostZPos;
-        float newBallZGoalPost = ( deltaZ ) * h / ballDistanceToGoalPost;
+        float newBallZGoalPost = deltaZ * h / ballDistanceToGoalPost;
 
         float deltaX = ballXPos - goalPostXPos;
-        float newBallXGoalPost = ( deltaX ) * h / ballDistanceToGoalPost;
+        float newBallXGoalPost = deltaX * h / ballDistanceToGoalPost;
 
         // The ball camera lies on the goal-to-ball line, at distance h from the goal centre. With
         // the goal at (0,0), a ball at z = 20 and the stadium extra of 20, h = 40, so the camera
@@ -1343,7 +1343,7 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         // exactly this position and rotation.
         finalBallCamPosition = new Vector3( x1, y1, z1 );
         ballCamera.transform.position = new Vector3( x1, y1, z1 );
-        ballCamera.transform.LookAt( new Vector3( GoalPost.transform.position.x, GoalPost.transform.position.y, GoalPost.transform.position.z ) );
+        ballCamera.transform.LookAt( GoalPost.transform.position );
         finalBallCamRotation = ballCamera.transform.localRotation;
     }
 
@@ -1359,14 +1359,14 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         // corner otherwise.
         if ( Ball.transform.position.x >= 0 )
         {
-            deltaX = Ball.transform.position.x - GoalPost.transform.renderer.bounds.max.x;
-            deltaZ = Ball.transform.position.z - GoalPost.transform.renderer.bounds.max.z;
+            deltaX = Ball.transform.position.x - GoalPost.renderer.bounds.max.x;
+            deltaZ = Ball.transform.position.z - GoalPost.renderer.bounds.max.z;
         }
 
         else
         {
-            deltaX = Ball.transform.position.x - GoalPost.transform.renderer.bounds.min.x;
-            deltaZ = Ball.transform.position.z - GoalPost.transform.renderer.bounds.max.z;
+            deltaX = Ball.transform.position.x - GoalPost.renderer.bounds.min.x;
+            deltaZ = Ball.transform.position.z - GoalPost.renderer.bounds.max.z;
         }
 
         float gpBallDistance = Mathf.Sqrt( ( deltaZ * deltaZ ) + ( deltaX * deltaX ) );
@@ -1389,7 +1389,7 @@ public class FiveonFiveFreekickScript : MonoBehaviour
             newDeltaX = ( deltaX * IndoorBarrageMinZDistance ) / gpBallDistance;
 
         }
-        float newBarrageZPointFromTopGoalPost = GoalPost.transform.renderer.bounds.max.z + newDeltaZ;
+        float newBarrageZPointFromTopGoalPost = GoalPost.renderer.bounds.max.z + newDeltaZ;
         float newBarrageXPointFromTopGoalPost = Ball.transform.position.x - newDeltaX;
 
         barrageRegionMinLine.Point = new Vector2( newBarrageXPointFromTopGoalPost, newBarrageZPointFromTopGoalPost );
@@ -1405,33 +1405,33 @@ public class FiveonFiveFreekickScript : MonoBehaviour
 
         if ( Ball.transform.position.x >= 0 )
         {
-            deltaX = Ball.transform.position.x - GoalPost.transform.renderer.bounds.max.x;
+            deltaX = Ball.transform.position.x - GoalPost.renderer.bounds.max.x;
         }
 
         else
         {
-            deltaX = Ball.transform.position.x - GoalPost.transform.renderer.bounds.min.x;
+            deltaX = Ball.transform.position.x - GoalPost.renderer.bounds.min.x;
         }
 
         float gpBallDistance = Mathf.Sqrt( ( deltaZ * deltaZ ) + ( deltaX * deltaX ) );
 
         float newDeltaZ = 0;
-        float newDeltatX = 0;
+        float newDeltaX = 0;
         if ( GameProperties.locationType == "stadium" )
         {
             // The max point uses the larger distance, 12.15 in the stadium, and the goal's pivot z
             // rather than its bounds edge. This makes it the barrier position nearer the goal.
             newDeltaZ = ( deltaZ * ( gpBallDistance - StadiumBarrageMaxZDistance ) ) / gpBallDistance;
-            newDeltatX = ( deltaX * StadiumBarrageMaxZDistance ) / gpBallDistance;
+            newDeltaX = ( deltaX * StadiumBarrageMaxZDistance ) / gpBallDistance;
         }
         else if ( GameProperties.locationType == "indoor" )
         {
             newDeltaZ = ( deltaZ * ( gpBallDistance - IndoorBarrageMaxZDistance ) ) / gpBallDistance;
 
-            newDeltatX = ( deltaX * IndoorBarrageMaxZDistance ) / gpBallDistance;
+            newDeltaX = ( deltaX * IndoorBarrageMaxZDistance ) / gpBallDistance;
         }
         float newBarrageZPointFromTopGoalPost = GoalPost.transform.position.z + newDeltaZ;
-        float newBarrageXPointFromTopGoalPost = Ball.transform.position.x - newDeltatX;
+        float newBarrageXPointFromTopGoalPost = Ball.transform.position.x - newDeltaX;
 
         barrageRegionMaxLine.Point = new Vector2( newBarrageXPointFromTopGoalPost, newBarrageZPointFromTopGoalPost );
     }
@@ -1507,7 +1507,7 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         {
             GameObject modelObject = customizerScript.LoadBlockPrefabs( DecideBlockHeight() );
 
-            GameObject bodyRenderer = modelObject.transform.Find( "body" ).gameObject;
+            GameObject bodyObject = modelObject.transform.Find( "body" ).gameObject;
             modelObject.transform.rotation = Quaternion.identity;
             if ( GameProperties.locationType == "stadium" )
             {
@@ -1518,20 +1518,20 @@ public class FiveonFiveFreekickScript : MonoBehaviour
                         // Each block is offset by a third of its body width, so the models overlap
                         // into a tight wall. Toward +x when the ball is on the left half, toward
                         // -x otherwise.
-                        modelObject.transform.position = new Vector3( barragePosX + ( bodyRenderer.transform.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
+                        modelObject.transform.position = new Vector3( barragePosX + ( bodyObject.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
                     }
                     else
                     {
-                        modelObject.transform.position = new Vector3( barragePosX + ( bodyRenderer.transform.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
+                        modelObject.transform.position = new Vector3( barragePosX + ( bodyObject.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
                     }
                 }
-                else if ( ( gpBallDistance > 25 ) )
+                else if ( gpBallDistance > 25 )
                 {
-                    modelObject.transform.position = new Vector3( barragePosX - ( bodyRenderer.transform.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
+                    modelObject.transform.position = new Vector3( barragePosX - ( bodyObject.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
                 }
                 else
                 {
-                    modelObject.transform.position = new Vector3( barragePosX - ( bodyRenderer.transform.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
+                    modelObject.transform.position = new Vector3( barragePosX - ( bodyObject.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
                 }
             }
             else if ( GameProperties.locationType == "indoor" )
@@ -1540,20 +1540,20 @@ public class FiveonFiveFreekickScript : MonoBehaviour
                 {
                     if ( gpBallDistance < 10 )
                     {
-                        modelObject.transform.position = new Vector3( barragePosX + ( bodyRenderer.transform.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
+                        modelObject.transform.position = new Vector3( barragePosX + ( bodyObject.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
                     }
                     else
                     {
-                        modelObject.transform.position = new Vector3( barragePosX + ( bodyRenderer.transform.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
+                        modelObject.transform.position = new Vector3( barragePosX + ( bodyObject.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
                     }
                 }
                 else if ( gpBallDistance > 10 )
                 {
-                    modelObject.transform.position = new Vector3( barragePosX - ( bodyRenderer.transform.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
+                    modelObject.transform.position = new Vector3( barragePosX - ( bodyObject.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
                 }
                 else
                 {
-                    modelObject.transform.position = new Vector3( barragePosX - ( bodyRenderer.transform.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
+                    modelObject.transform.position = new Vector3( barragePosX - ( bodyObject.renderer.bounds.size.x / 3f ) * i, 0, barragePosZ );
                 }
             }
 
@@ -2113,16 +2113,16 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         // The four region corners sit 4 m from the centre (0, -39) in each direction. Each
         // surrounding player is drawn between two neighbouring corners, with a 1 m margin, so the
         // four ring round player 1 standing at the centre.
-        float diameter = 4.0f;
+        float radius = 4.0f;
         float offset = 1.0f;
         Vector2 center = new Vector2( 0, -39 );
 
-        Vector2 region1 = new Vector2( center.x, center.y - diameter );
-        Vector2 region2 = new Vector2( center.x - diameter, center.y );
-        Vector2 region3 = new Vector2( center.x, center.y + diameter );
-        Vector2 region4 = new Vector2( center.x + diameter, center.y );
+        Vector2 region1 = new Vector2( center.x, center.y - radius );
+        Vector2 region2 = new Vector2( center.x - radius, center.y );
+        Vector2 region3 = new Vector2( center.x, center.y + radius );
+        Vector2 region4 = new Vector2( center.x + radius, center.y );
 
-        Vector2 player1Region = new Vector2( UnityEngine.Random.Range( region1.x - offset, region2.x ), UnityEngine.Random.Range( region1.y, region2.y - offset ) );
+        Vector2 gkRegion = new Vector2( UnityEngine.Random.Range( region1.x - offset, region2.x ), UnityEngine.Random.Range( region1.y, region2.y - offset ) );
         Vector2 player2Region = new Vector2( UnityEngine.Random.Range( region2.x, region3.x - offset ), UnityEngine.Random.Range( region2.y + offset, region3.y ) );
         Vector2 player3Region = new Vector2( UnityEngine.Random.Range( region3.x + offset, region4.x ), UnityEngine.Random.Range( region3.y, region4.y + offset ) );
         Vector2 player4Region = new Vector2( UnityEngine.Random.Range( region4.x, region1.x + offset ), UnityEngine.Random.Range( region4.y - offset , region1.y ) );
@@ -2133,7 +2133,7 @@ public class FiveonFiveFreekickScript : MonoBehaviour
         customizerScript.LoadCutscenePlayerPrefab( "Player3" );
         customizerScript.LoadCutscenePlayerPrefab( "Player4" );
 
-        mCutSceneGK.transform.position = new Vector3( player1Region.x, PlayerFreeKickGK.transform.position.y, player1Region.y );
+        mCutSceneGK.transform.position = new Vector3( gkRegion.x, PlayerFreeKickGK.transform.position.y, gkRegion.y );
         mCutScenePlayer1.transform.position = new Vector3( center.x, PlayerFreeKickGK.transform.position.y, center.y );
         mCutScenePlayer2.transform.position = new Vector3( player2Region.x, PlayerFreeKickGK.transform.position.y, player2Region.y );
         mCutScenePlayer3.transform.position = new Vector3( player3Region.x, PlayerFreeKickGK.transform.position.y, player3Region.y );

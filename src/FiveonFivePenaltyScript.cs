@@ -134,10 +134,10 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 		// loads of the scene just stop the cached source.
 		if(music == null)
 		{
-			GameObject temp = GameObject.FindGameObjectWithTag("Music");
-			if(temp != null)
+			GameObject musicObject = GameObject.FindGameObjectWithTag("Music");
+			if(musicObject != null)
 			{
-				music = temp.GetComponent<AudioSource>();
+				music = musicObject.GetComponent<AudioSource>();
 				music.Stop();
 			}
 		}
@@ -189,14 +189,14 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 		customizerScript.LoadBallMaterials();
 		
 		//set randomized spectators
-		GameObject temp = Environment.transform.FindChild("Spectators").gameObject;
-		customizerScript.customizeSpectators(temp);
+		GameObject spectators = Environment.transform.FindChild("Spectators").gameObject;
+		customizerScript.customizeSpectators(spectators);
 		
-		temp = Environment.transform.FindChild("LeftBarrierComponents/Spectators").gameObject;
-		customizerScript.customizeSpectators(temp);
+		spectators = Environment.transform.FindChild("LeftBarrierComponents/Spectators").gameObject;
+		customizerScript.customizeSpectators(spectators);
 		
-		temp = Environment.transform.FindChild("RightBarrierComponents/Spectators").gameObject;
-		customizerScript.customizeSpectators(temp);
+		spectators = Environment.transform.FindChild("RightBarrierComponents/Spectators").gameObject;
+		customizerScript.customizeSpectators(spectators);
 		
 		mSpectators = Environment.transform.FindChild("MiddleBarrierComponents/Spectators").gameObject;
 		customizerScript.customizeSpectators(mSpectators);
@@ -291,39 +291,39 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 		curve = new AnimationCurve(keyframe);
 		ballCameraAnimation.GetClip("Intro").SetCurve("", typeof(Transform), "localPosition.z", curve);
 		
-		Quaternion temp0 = Quaternion.Euler(0.1f,270,0);
-		Quaternion temp1 = Quaternion.Euler(0,270,0);
-		Quaternion temp2 = Quaternion.Euler(3.4f,180,1.5f);
-		Quaternion temp3 = Quaternion.Euler(5.55f, 176.92f, 0);
+		Quaternion keyRotation0 = Quaternion.Euler(0.1f,270,0);
+		Quaternion keyRotation1 = Quaternion.Euler(0,270,0);
+		Quaternion keyRotation2 = Quaternion.Euler(3.4f,180,1.5f);
+		Quaternion keyRotation3 = Quaternion.Euler(5.55f, 176.92f, 0);
 		
 		keyframe = new Keyframe[4];
-		keyframe[0] = new Keyframe(0,temp0.x);
-		keyframe[1] = new Keyframe(3,temp1.x);
-		keyframe[2] = new Keyframe(5,temp2.x);
+		keyframe[0] = new Keyframe(0,keyRotation0.x);
+		keyframe[1] = new Keyframe(3,keyRotation1.x);
+		keyframe[2] = new Keyframe(5,keyRotation2.x);
 		keyframe[3] = new Keyframe(7,finalBallCamRotation.x);
 		curve = new AnimationCurve(keyframe);
 		ballCameraAnimation.GetClip("Intro").SetCurve("", typeof(Transform), "localRotation.x", curve);
 
 		keyframe = new Keyframe[4];
-		keyframe[0] = new Keyframe(0,temp0.y);
-		keyframe[1] = new Keyframe(3,temp1.y);
-		keyframe[2] = new Keyframe(5,temp2.y);
+		keyframe[0] = new Keyframe(0,keyRotation0.y);
+		keyframe[1] = new Keyframe(3,keyRotation1.y);
+		keyframe[2] = new Keyframe(5,keyRotation2.y);
 		keyframe[3] = new Keyframe(7,finalBallCamRotation.y);
 		curve = new AnimationCurve(keyframe);
 		ballCameraAnimation.GetClip("Intro").SetCurve("", typeof(Transform), "localRotation.y", curve);
 
 		keyframe = new Keyframe[4];
-		keyframe[0] = new Keyframe(0,temp0.z);
-		keyframe[1] = new Keyframe(3,temp1.z);
-		keyframe[2] = new Keyframe(5,temp2.z);
+		keyframe[0] = new Keyframe(0,keyRotation0.z);
+		keyframe[1] = new Keyframe(3,keyRotation1.z);
+		keyframe[2] = new Keyframe(5,keyRotation2.z);
 		keyframe[3] = new Keyframe(7,finalBallCamRotation.z);
 		curve = new AnimationCurve(keyframe);
 		ballCameraAnimation.GetClip("Intro").SetCurve("", typeof(Transform), "localRotation.z", curve);
 
 		keyframe = new Keyframe[4];
-		keyframe[0] = new Keyframe(0,temp0.w);
-		keyframe[1] = new Keyframe(3,temp1.w);
-		keyframe[2] = new Keyframe(5,temp2.w);
+		keyframe[0] = new Keyframe(0,keyRotation0.w);
+		keyframe[1] = new Keyframe(3,keyRotation1.w);
+		keyframe[2] = new Keyframe(5,keyRotation2.w);
 		keyframe[3] = new Keyframe(7,finalBallCamRotation.w);
 		curve = new AnimationCurve(keyframe);
 		ballCameraAnimation.GetClip("Intro").SetCurve("", typeof(Transform), "localRotation.w", curve);
@@ -394,7 +394,7 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 			{
 				// Replay progress is recorderPosition divided by maxPositions. For example, 150 of
 				// 300 gives a slider value of 0.5.
-				ReplayProgressSlider.value = ((float)EZReplayManager.get.recorderPosition/(float)EZReplayManager.get.maxPositions);
+				ReplayProgressSlider.value = (float)EZReplayManager.get.recorderPosition/EZReplayManager.get.maxPositions;
 			}
 			
 			// ReplayButton is visible only in the automatic replay, because onReplayClicked hides
@@ -754,12 +754,12 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 	
 	public void EnterCutSceneMatchEnded()
 	{
-		AudioSource tempSource = null;
+		AudioSource winSoundSource = null;
 		if(mWinner == "Player")
 		{
-			tempSource = MatchWinSound.GetComponent<AudioSource>();
-			tempSource.volume = GameProperties.SoundVolume;
-			tempSource.Play();
+			winSoundSource = MatchWinSound.GetComponent<AudioSource>();
+			winSoundSource.volume = GameProperties.SoundVolume;
+			winSoundSource.Play();
 			
 		}
 		EnableDisableCutScenePlayers(true);
@@ -954,8 +954,8 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 		
 		// The inner model clones are zeroed as well, because animation may have moved them away
 		// from their parent.
-		PlayerPenaltyGK.transform.Find(GameProperties.locationType + "_penaltyPlayerGK(Clone)").transform.localPosition = Vector3.zero;
-		AIPenaltyGK.transform.Find(GameProperties.locationType + "_penaltyAIGK(Clone)").transform.localPosition = Vector3.zero;
+		PlayerPenaltyGK.transform.Find(GameProperties.locationType + "_penaltyPlayerGK(Clone)").localPosition = Vector3.zero;
+		AIPenaltyGK.transform.Find(GameProperties.locationType + "_penaltyAIGK(Clone)").localPosition = Vector3.zero;
 		
 		PlayerKicker.transform.position = KickerLocationMarker.transform.position;
 		PlayerKicker.transform.rotation = KickerLocationMarker.transform.rotation;
@@ -1309,18 +1309,18 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 		yield return new WaitForSeconds(2f);
 		EnableDisableCutScenePlayers(false);
 		
-		float diameter = 4f;
+		float radius = 4f;
 		float offset = 1f;
 		// The group centres on (0, -39) in x and z. Player1 stands at the centre, and the others
 		// are scattered in randomised spots about 4 units around it, all facing Player1.
 		Vector2 center = new Vector2(0, -39);
 		
-		Vector2 region1 = new Vector2(center.x,center.y-diameter);
-		Vector2 region2 = new Vector2(center.x-diameter,center.y);
-		Vector2 region3 = new Vector2(center.x,center.y+diameter);
-		Vector2 region4 = new Vector2(center.x+diameter,center.y);
+		Vector2 region1 = new Vector2(center.x,center.y-radius);
+		Vector2 region2 = new Vector2(center.x-radius,center.y);
+		Vector2 region3 = new Vector2(center.x,center.y+radius);
+		Vector2 region4 = new Vector2(center.x+radius,center.y);
 		
-		Vector2 player1Region = new Vector2(Random.Range(region1.x-offset, region2.x), Random.Range(region1.y, region2.y-offset));
+		Vector2 gkRegion = new Vector2(Random.Range(region1.x-offset, region2.x), Random.Range(region1.y, region2.y-offset));
 		Vector2 player2Region = new Vector2(Random.Range(region2.x, region3.x-offset), Random.Range(region2.y+offset, region3.y));
 		Vector2 player3Region = new Vector2(Random.Range(region3.x+offset, region4.x), Random.Range(region3.y, region4.y+offset));
 		Vector2 player4Region = new Vector2(Random.Range(region4.x, region1.x+offset), Random.Range(region4.y-offset, region1.y));
@@ -1331,7 +1331,7 @@ public class FiveonFivePenaltyScript : MonoBehaviour
 		customizerScript.LoadCutscenePlayerPrefab("Player3");
 		customizerScript.LoadCutscenePlayerPrefab("Player4");
 		
-		mCutSceneGK.transform.position = new Vector3 (player1Region.x,PlayerPenaltyGK.transform.position.y,player1Region.y);
+		mCutSceneGK.transform.position = new Vector3 (gkRegion.x,PlayerPenaltyGK.transform.position.y,gkRegion.y);
 		mCutScenePlayer1.transform.position = new Vector3 (center.x,PlayerPenaltyGK.transform.position.y,center.y);
 		mCutScenePlayer2.transform.position = new Vector3 (player2Region.x,PlayerPenaltyGK.transform.position.y,player2Region.y);
 		mCutScenePlayer3.transform.position = new Vector3 (player3Region.x,PlayerPenaltyGK.transform.position.y,player3Region.y);

@@ -66,7 +66,7 @@ public class ReplayCamera : MonoBehaviour
 		{
 			// This path maps -Vector3.forward onto the direction to the target and ignores
 			// yOffset.
-			_myTransform.rotation = Quaternion.FromToRotation(-Vector3.forward, (new Vector3(ObjectToBeLookedAt.position.x, ObjectToBeLookedAt.position.y, ObjectToBeLookedAt.position.z) - _myTransform.position).normalized);			
+			_myTransform.rotation = Quaternion.FromToRotation(-Vector3.forward, (ObjectToBeLookedAt.position - _myTransform.position).normalized);			
 			float dist = Vector3.Distance(ObjectToBeLookedAt.position, _myTransform.position);
 			// Inside minDistance alpha eases toward 0, beyond it toward 1, at twice deltaTime per
 			// frame.

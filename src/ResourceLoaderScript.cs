@@ -6,21 +6,21 @@ public class ResourceLoaderScript : MonoBehaviour {
 
 		Debug.Log ("Location:"+GameProperties.location);
 		
-		Texture2D lm = Resources.Load(GameProperties.location + "LightMap", typeof(Texture2D)) as Texture2D;
+		Texture2D lightmap = Resources.Load(GameProperties.location + "LightMap", typeof(Texture2D)) as Texture2D;
 		
 		LightmapData[] lightmapData = new LightmapData[1];
 
-		LightProbes lpr = new LightProbes ();
-		lpr = Resources.Load ("FutsalLightProbes", typeof(LightProbes)) as LightProbes;
+		LightProbes lightProbes = new LightProbes ();
+		lightProbes = Resources.Load ("FutsalLightProbes", typeof(LightProbes)) as LightProbes;
 
 
 		// One lightmap slot replaces every lightmap already in LightmapSettings.
-		LightmapData ldr = new LightmapData();
-		ldr.lightmapFar = lm;
-		lightmapData[0] = ldr;
+		LightmapData lightmapSlot = new LightmapData();
+		lightmapSlot.lightmapFar = lightmap;
+		lightmapData[0] = lightmapSlot;
 		LightmapSettings.lightmaps = lightmapData;
 
-		LightmapSettings.lightProbes = lpr;
+		LightmapSettings.lightProbes = lightProbes;
 
 		Material skyBoxMat;
 
