@@ -35,10 +35,10 @@ public class Block : MonoBehaviour
 			// Only reacts while in one of the idle states hashed in Start.
 			if (IdleAnimationStateList.Contains (animator.GetCurrentAnimatorStateInfo (0).nameHash)) {
 				if (GameProperties.locationType == "indoor") {
-					// Random.Range with ints excludes the upper bound, so i is 0, 1 or 2: indoors
+					// Random.Range with ints excludes the upper bound, so roll is 0, 1 or 2: indoors
 					// the idle jump plays one time in three and the back jump two times in three.
-					int i = Random.Range (0, 3);
-					if (i == 0) {
+					int roll = Random.Range (0, 3);
+					if (roll == 0) {
 						animator.SetTrigger ("block" + IdleNumber + "jump");
 					} else {
 						animator.SetTrigger ("backJump");

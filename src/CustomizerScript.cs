@@ -21,7 +21,7 @@ public class CustomizerScript : MonoBehaviour {
     private GameObject Hair;
 
     private ContinentForAppearance continentForAppearance;
-    private ContinentForAppearance opposingContinentForApperance;
+    private ContinentForAppearance opposingContinentForAppearance;
 
     private string PlayerKickerCharacterHeight;
     private string AIKickerCharacterHeight;
@@ -48,15 +48,15 @@ public class CustomizerScript : MonoBehaviour {
     public void LoadBallMaterials()
     {
         // The material name is "Ball" plus the number, so ball 3 loads "Ball3".
-        mBall.transform.renderer.material = Resources.Load("Ball" + GameProperties.BallNumber, typeof(Material)) as Material;
+        mBall.renderer.material = Resources.Load("Ball" + GameProperties.BallNumber, typeof(Material)) as Material;
     }
 
     public void customizeSpectators(GameObject Spectators)
     {
         // The texture path is the team name, and the pixel at (256, 256) gives the crowd cloth
         // colour. The texture must be readable and at least 257 pixels on each side.
-        Texture2D pixels = Resources.Load("MaterialTextures/" + GameProperties.team, typeof(Texture2D)) as Texture2D;
-        Color c = pixels.GetPixel(256, 256);
+        Texture2D teamTexture = Resources.Load("MaterialTextures/" + GameProperties.team, typeof(Texture2D)) as Texture2D;
+        Color clothColor = teamTexture.GetPixel(256, 256);
 
         // spectators: iterate over immediate children searching "SpectatorAnimation"
         for(int i = 0; i < Spectators.transform.GetChildCount(); i++)
@@ -65,7 +65,7 @@ public class CustomizerScript : MonoBehaviour {
             if (SpectatorAnimation.name == "SpectatorAnimation")
             {
                 GameObject SpectatorClothAnimation = SpectatorAnimation.transform.FindChild("ClothAnimation").gameObject;
-                SpectatorClothAnimation.GetComponent<SpriteRenderer>().color = c;
+                SpectatorClothAnimation.GetComponent<SpriteRenderer>().color = clothColor;
                 // make it dark in futsal nighttime
                 if (GameProperties.location == "Futsal01Night"
                     || GameProperties.location == "Futsal02Night"
@@ -266,13 +266,13 @@ public class CustomizerScript : MonoBehaviour {
     {
         // Both teams must be keys in mTeamDictionary, or this throws.
         continentForAppearance = TeamContainer.mTeamDictionary[GameProperties.team].mContinentForAppearance;
-        opposingContinentForApperance = TeamContainer.mTeamDictionary[GameProperties.opposingTeam].mContinentForAppearance;
+        opposingContinentForAppearance = TeamContainer.mTeamDictionary[GameProperties.opposingTeam].mContinentForAppearance;
     }
 
     private string ChooseHairColor(string characterType , string KickerType = "")
     {
         int playerHairColorDataLength = continentForAppearance.HairColor.Count;
-        int opposingPlayerHairColorDataLength = opposingContinentForApperance.HairColor.Count;
+        int opposingPlayerHairColorDataLength = opposingContinentForAppearance.HairColor.Count;
 
         // Both indices are drawn on every call, even though only one is used. An empty colour list
         // gives index 0, which throws when indexed.
@@ -287,7 +287,7 @@ public class CustomizerScript : MonoBehaviour {
             }
             else if (KickerType == "AIKicker")
             {
-                return (opposingContinentForApperance.HairColor[opposingPlayerRandomChoice]);
+                return (opposingContinentForAppearance.HairColor[opposingPlayerRandomChoice]);
             }
         }
         else if (characterType == "Block")
@@ -296,7 +296,7 @@ public class CustomizerScript : MonoBehaviour {
             // and on a "GK" turn it belongs to the player team.
             if (Turn == "Ball")
             {
-                return (opposingContinentForApperance.HairColor[opposingPlayerRandomChoice]);
+                return (opposingContinentForAppearance.HairColor[opposingPlayerRandomChoice]);
             }
             else if(Turn == "GK")
             {
@@ -307,7 +307,7 @@ public class CustomizerScript : MonoBehaviour {
         {
             if (KickerType == "PlayerKicker")
             {
-                return (opposingContinentForApperance.HairColor[opposingPlayerRandomChoice]);
+                return (opposingContinentForAppearance.HairColor[opposingPlayerRandomChoice]);
             }
             else if (KickerType == "AIKicker")
             {
@@ -324,7 +324,7 @@ public class CustomizerScript : MonoBehaviour {
     private string ChooseBodyColor(string characterType, string KickerType = "")
     {
         int playerBodyColorDataLength = continentForAppearance.BodyColor.Count;
-        int opposingPlayerBodyColorDataLength = opposingContinentForApperance.BodyColor.Count;
+        int opposingPlayerBodyColorDataLength = opposingContinentForAppearance.BodyColor.Count;
 
         int playerRandomChoice = UnityEngine.Random.Range(0, playerBodyColorDataLength);
         int opposingPlayerRandomChoice = UnityEngine.Random.Range(0, opposingPlayerBodyColorDataLength);
@@ -337,14 +337,14 @@ public class CustomizerScript : MonoBehaviour {
             }
             else if (KickerType == "AIKicker")
             {
-                return (opposingContinentForApperance.BodyColor[opposingPlayerRandomChoice]);
+                return (opposingContinentForAppearance.BodyColor[opposingPlayerRandomChoice]);
             }
         }
         else if (characterType == "Block")
         {
             if (Turn == "Ball")
             {
-                return (opposingContinentForApperance.BodyColor[opposingPlayerRandomChoice]);
+                return (opposingContinentForAppearance.BodyColor[opposingPlayerRandomChoice]);
             }
             else if (Turn == "GK")
             {
@@ -355,7 +355,7 @@ public class CustomizerScript : MonoBehaviour {
         {
             if (KickerType == "PlayerKicker")
             {
-                return (opposingContinentForApperance.BodyColor[opposingPlayerRandomChoice]);
+                return (opposingContinentForAppearance.BodyColor[opposingPlayerRandomChoice]);
             }
             else if (KickerType == "AIKicker")
             {
@@ -434,7 +434,7 @@ public class CustomizerScript : MonoBehaviour {
             {
                 // Goalkeeper kits are per continent, not per team. The name is "GKKit" plus the
                 // continent name.
-                BodyKit = Resources.Load("GKKit" + opposingContinentForApperance.ContinentName, typeof(Material)) as Material;
+                BodyKit = Resources.Load("GKKit" + opposingContinentForAppearance.ContinentName, typeof(Material)) as Material;
                 mAIGK.transform.Find(GameProperties.locationType + "_" + GameProperties.playMode + "AIGK(Clone)/kit").renderer.material = BodyKit;
             }
             else if (KickerType == "AIKicker")

@@ -148,7 +148,7 @@ public class FreeKickGKScript : MonoBehaviour {
 		if(animator.IsInTransition(0)){
 			// When preparation hands over to the placeholder transition state, a random idle is
 			// started. This lets PlayJumpAnimation accept dives again.
-			if(animator.GetNextAnimatorStateInfo(0).nameHash == Animator.StringToHash(("IdleAnimations.FakeTransitionState")) && freekickGKAnimationState == FreekickGKAnimationState.Preparation){
+			if(animator.GetNextAnimatorStateInfo(0).nameHash == Animator.StringToHash("IdleAnimations.FakeTransitionState") && freekickGKAnimationState == FreekickGKAnimationState.Preparation){
 				PlayIdleAnimation();
 			}
 		}
@@ -157,24 +157,24 @@ public class FreeKickGKScript : MonoBehaviour {
 		#region Rotate Hips Based On Animation State
 		// While a jump state plays, the hips' yaw (Euler y angle) is tweened to 0 every frame.
 		// This keeps the dive facing straight, whatever yaw the animation adds.
-		if(animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_1AL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_2AL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_3AL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_1BL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_2BL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_3BL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_1CL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_2CL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_3CL")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_1CR")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_2CR")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_3CR")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_1BR")) || 
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_2BR")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_3BR")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_1AR")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_2AR")) ||
-		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash(("JumpAnimations.Freekick_indoor_3AR"))
+		if(animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_1AL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_2AL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_3AL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_1BL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_2BL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_3BL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_1CL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_2CL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_3CL") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_1CR") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_2CR") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_3CR") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_1BR") || 
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_2BR") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_3BR") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_1AR") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_2AR") ||
+		   animator.GetCurrentAnimatorStateInfo(0).nameHash == Animator.StringToHash("JumpAnimations.Freekick_indoor_3AR")
 		   ){
 			if(Hips != null){
 				Go.to( Hips.transform, 0.1f, new GoTweenConfig().rotation( Quaternion.Euler(Hips.transform.eulerAngles.x,0,Hips.transform.eulerAngles.z), false ) );
@@ -256,8 +256,8 @@ public class FreeKickGKScript : MonoBehaviour {
 		y = y-0.1f;
 		ExtraScore.transform.position = new Vector3(x,y,-60f);
 		for(int i=0;i<ExtraScore.transform.GetChildCount();i++){
-			GameObject o = ExtraScore.transform.GetChild(i).gameObject;
-			if(o.name != "sound")o.renderer.material.color = new Color(1,1,1,1);
+			GameObject child = ExtraScore.transform.GetChild(i).gameObject;
+			if(child.name != "sound")child.renderer.material.color = new Color(1,1,1,1);
 		}
 		ExtraScore.SetActive(true);
 	}
@@ -279,8 +279,8 @@ public class FreeKickGKScript : MonoBehaviour {
 		y = y-0.1f;
 		ExtraLife.transform.position = new Vector3(x,y,-60f);
 		for(int i=0;i<ExtraLife.transform.GetChildCount();i++){
-			GameObject o = ExtraLife.transform.GetChild(i).gameObject;
-			if(o.name != "sound")o.renderer.material.color = new Color(1,1,1,1);
+			GameObject child = ExtraLife.transform.GetChild(i).gameObject;
+			if(child.name != "sound")child.renderer.material.color = new Color(1,1,1,1);
 		}
 		ExtraLife.SetActive(true);
 	}
@@ -290,14 +290,14 @@ public class FreeKickGKScript : MonoBehaviour {
 		float RegionWidthOffset = 0f;
 		float GoalPostWidth = GoalPost.renderer.bounds.size.x;
 		float GoalPostHeight = GoalPost.renderer.bounds.size.y;
-		float GoalKeeperWidth = (Body.transform.renderer.bounds.size.x - RegionWidthOffset);
+		float GoalKeeperWidth = Body.renderer.bounds.size.x - RegionWidthOffset;
 		float RegionHeight = GoalPostHeight/RegionArrayMaxYIndex;
 		
 		// When the keeper stands more than GKPositionOffsetX away from the goal centre, an extra
 		// column is added for the walk-dive regions. The side zones then split the uncovered width
 		// across N-3 columns instead of N-2. Example: stadium with 6 columns and keeper offset
 		// gives 7 columns, so RegionWidth = (goalWidth - bodyWidth) / 4.
-		if(Mathf.Abs((GoalPost.transform.position.x - transform.position.x)) > GKPositionOffsetX){
+		if(Mathf.Abs(GoalPost.transform.position.x - transform.position.x) > GKPositionOffsetX){
 			RegionArrayMaxXIndex+=1;
 			RegionWidth = (GoalPostWidth-GoalKeeperWidth)/(RegionArrayMaxXIndex-3);
 		}
@@ -331,12 +331,12 @@ public class FreeKickGKScript : MonoBehaviour {
 					// The two centre columns are built around x=0, not the keeper's position.
 					// FitRegionsToGK shifts every column afterwards, so it must run after the
 					// whole array is filled.
-					r.minX = (((-1)*Body.transform.renderer.bounds.size.x)/2) + (RegionWidthOffset/2);
+					r.minX = -Body.renderer.bounds.size.x / 2 + (RegionWidthOffset/2);
 					r.maxX = 0;
 				}
 				else if(w == Mathf.Floor(RegionArrayMaxXIndex/2)){
 					r.minX = 0;
-					r.maxX = Body.transform.renderer.bounds.size.x / 2 - (RegionWidthOffset/2);
+					r.maxX = Body.renderer.bounds.size.x / 2 - (RegionWidthOffset/2);
 				}
 				else if(w > Mathf.Floor(RegionArrayMaxXIndex/2)){
 					if(w == RegionArrayMaxXIndex-1){
@@ -367,7 +367,7 @@ public class FreeKickGKScript : MonoBehaviour {
 				
 				r.regionIndex = w.ToString() + ","+ h.ToString();
 				
-				if(Mathf.Abs((GoalPost.transform.position.x - transform.position.x)) > GKPositionOffsetX){
+				if(Mathf.Abs(GoalPost.transform.position.x - transform.position.x) > GKPositionOffsetX){
 					// The walk-dive column is on the far side from the keeper, so it marks the
 					// region the keeper has to walk towards. Its regionIndex is replaced, so
 					// ChooseAnimationName maps it to a LeftWalk/RightWalk trigger instead of a
@@ -405,8 +405,7 @@ public class FreeKickGKScript : MonoBehaviour {
 	}
 	
 	private Region GetCorrespondingRegion(float x, float y, bool bRightSide, bool bRightRegion){
-		Region region = new Region();
-		region = null;
+		Region region = null;
 		
 		if(GameProperties.gameMode != "arcade"){
 			if(FiveonFiveFreekickController.GetComponent<FiveonFiveFreekickScript>().CurrentTurn == "GK"){
@@ -485,35 +484,35 @@ public class FreeKickGKScript : MonoBehaviour {
 			print("Region NULL");
 			region = new Region();
 			
-			int unknownW = 0;
-			int unknownH = 0;
+			int randomW = 0;
+			int randomH = 0;
 			
-			unknownH = Random.Range(0,RegionArrayMaxYIndex);
-			unknownW = Random.Range(0,RegionArrayMaxXIndex);
+			randomH = Random.Range(0,RegionArrayMaxYIndex);
+			randomW = Random.Range(0,RegionArrayMaxXIndex);
 			
-			region.regionIndex = unknownW.ToString() + ","+ unknownH.ToString();
+			region.regionIndex = randomW.ToString() + ","+ randomH.ToString();
 		}
 		
 		return region;
 	}
 	
 	private void ChooseSide(){
-		float xOffset = 0;
+		float wrongSideChance = 0;
 		switch(GoalKeeperLevel){
 		case 1:
-			xOffset = 0.5f;
+			wrongSideChance = 0.5f;
 			break;
 		case 2:
-			xOffset = 0.4f;
+			wrongSideChance = 0.4f;
 			break;
 		case 3:
-			xOffset = 0.3f;
+			wrongSideChance = 0.3f;
 			break;
 		case 4:
-			xOffset = 0.2f;
+			wrongSideChance = 0.2f;
 			break;
 		case 5:
-			xOffset = 0.1f;
+			wrongSideChance = 0.1f;
 			break;
 		default:
 			break;
@@ -521,30 +520,30 @@ public class FreeKickGKScript : MonoBehaviour {
 		
 		float diceRoll = Random.Range(0.0f,1.0f);
 		
-		// The roll succeeds with probability 1 - xOffset. Example: level 5 gives 0.9 and level 1
-		// gives 0.5. Any level outside 1..5 leaves the offset at 0, so the keeper always goes the
+		// The roll succeeds with probability 1 - wrongSideChance. Example: level 5 gives 0.9 and level 1
+		// gives 0.5. Any level outside 1..5 leaves the chance at 0, so the keeper always goes the
 		// right way.
-		if(diceRoll >= xOffset)bRightSide = true;
+		if(diceRoll >= wrongSideChance)bRightSide = true;
 		else bRightSide = false;
 	}
 	
 	private void ChooseRightOrWrongRegion(){
-		float yOffset = 0;
+		float wrongRegionChance = 0;
 		switch(GoalKeeperLevel){
 		case 1:
-			yOffset = 0.8f;
+			wrongRegionChance = 0.8f;
 			break;
 		case 2:
-			yOffset = 0.5f;
+			wrongRegionChance = 0.5f;
 			break;
 		case 3:
-			yOffset = 0.3f;
+			wrongRegionChance = 0.3f;
 			break;
 		case 4:
-			yOffset = 0.2f;
+			wrongRegionChance = 0.2f;
 			break;
 		case 5:
-			yOffset = 0.12f;
+			wrongRegionChance = 0.12f;
 			break;
 		default:
 			break;
@@ -554,7 +553,7 @@ public class FreeKickGKScript : MonoBehaviour {
 		
 		// The same pattern applies to the region. Level 1 gets the right region 20% of the time
 		// and level 5 gets it 88% of the time.
-		if(diceRoll >= yOffset)bRightRegion = true;
+		if(diceRoll >= wrongRegionChance)bRightRegion = true;
 		else bRightRegion = false;
 	}
 	

@@ -77,10 +77,10 @@ public class PenaltyGKScript : MonoBehaviour {
 		// player's keeper model. The model's body renderer is later used to size the middle
 		// regions.
 		if (FiveOnFivePenaltyController.GetComponent<FiveonFivePenaltyScript> ().CurrentTurn == "Ball") {
-			Body = transform.Find (GameProperties.locationType+"_"+GameProperties.playMode +"AIGK(Clone)/body").gameObject as GameObject;
+			Body = transform.Find (GameProperties.locationType+"_"+GameProperties.playMode +"AIGK(Clone)/body").gameObject;
 			animator = transform.Find (GameProperties.locationType+"_"+GameProperties.playMode +"AIGK(Clone)").gameObject.GetComponent<Animator> ();
 		} else {
-			Body = transform.Find (GameProperties.locationType+"_"+GameProperties.playMode+"PlayerGK(Clone)/body").gameObject as GameObject;
+			Body = transform.Find (GameProperties.locationType+"_"+GameProperties.playMode+"PlayerGK(Clone)/body").gameObject;
 			animator = transform.Find (GameProperties.locationType+"_"+GameProperties.playMode +"PlayerGK(Clone)").gameObject.GetComponent<Animator> ();
 		}
 
@@ -105,7 +105,7 @@ public class PenaltyGKScript : MonoBehaviour {
 
 	public void InitGameObjects (GameObject goalPost)
 	{
-		GoalPost = goalPost as GameObject;
+		GoalPost = goalPost;
 		this.gameObject.SetActive (true);
 	}
 
@@ -161,7 +161,7 @@ public class PenaltyGKScript : MonoBehaviour {
 		float GoalPostSizeX = GoalPost.renderer.bounds.size.x;
 		float GoalPostSizeY = GoalPost.renderer.bounds.size.y;
 	
-		float BodySizeX = Body.transform.renderer.bounds.size.x - sideGap;
+		float BodySizeX = Body.renderer.bounds.size.x - sideGap;
 
 		// The two middle columns share the keeper's body width, and the remaining goal width is
 		// split evenly among the outer columns. Example: goal width 4, body 1.38 minus the 0.38
@@ -196,13 +196,13 @@ public class PenaltyGKScript : MonoBehaviour {
                 {
 					// The middle pair spans from the body's half-width, trimmed by half of
 					// sideGap, to x = 0. This assumes the goal is centred on world x = 0.
-					region.minX = -1f*Body.transform.renderer.bounds.size.x / 2f + sideGap / 2f;
+					region.minX = -1f*Body.renderer.bounds.size.x / 2f + sideGap / 2f;
 					region.maxX = 0f;
 				}
                 else if(i == Mathf.Floor(RegionArrayMaxXIndex / 2))
                 {
 					region.minX = 0f;
-					region.maxX = Body.transform.renderer.bounds.size.x / 2f - sideGap / 2f;
+					region.maxX = Body.renderer.bounds.size.x / 2f - sideGap / 2f;
 				}
                 else if(i > Mathf.Floor(RegionArrayMaxXIndex / 2))
                 {
@@ -250,8 +250,7 @@ public class PenaltyGKScript : MonoBehaviour {
 
 	private Region GetCorrespondingRegion (float x, float y, bool bRightSide, bool bRightRegion)
 	{
-		Region correspondingRegion = new Region ();
-		correspondingRegion = null;
+		Region correspondingRegion = null;
 
 		// When the player is the keeper, the side and region rolls are overridden, and the dive
 		// always goes to the tapped region.
@@ -288,19 +287,19 @@ public class PenaltyGKScript : MonoBehaviour {
 						}
                         else
                         {
-							int randomScewedXIndex = 0;
+							int randomSkewedXIndex = 0;
 							int randomY = UnityEngine.Random.Range (0, RegionArrayMaxYIndex);
 							if(i<middleXindex)
                             {
-								randomScewedXIndex = UnityEngine.Random.Range(0,middleXindex);
+								randomSkewedXIndex = UnityEngine.Random.Range(0,middleXindex);
 							}
                             else if( i > middleXindex)
                             {
 								// Random.Range with int arguments excludes the upper bound, so
 								// this picks a column from middleXindex to the last column.
-								randomScewedXIndex = UnityEngine.Random.Range(middleXindex, RegionArrayMaxXIndex);
+								randomSkewedXIndex = UnityEngine.Random.Range(middleXindex, RegionArrayMaxXIndex);
 							}
-							correspondingRegion = RegionArray[randomScewedXIndex, randomY];
+							correspondingRegion = RegionArray[randomSkewedXIndex, randomY];
 							break;
 						}
 					}
@@ -311,24 +310,24 @@ public class PenaltyGKScript : MonoBehaviour {
 						// only to pick a mirrored dive animation.
 						correspondingRegion = new Region ();
 						int middleXindex = (int)Mathf.Floor( RegionArrayMaxXIndex / 2);
-						int randomScewedXIndex = 0;
+						int randomSkewedXIndex = 0;
 						int randomY = 0;
 						// A wrong side sends the dive to the opposite half on the top row. A ball
 						// in the middle column gets a fully random column and row.
 						if(i<middleXindex)
 						{
-							randomScewedXIndex = UnityEngine.Random.Range(middleXindex,RegionArrayMaxXIndex);
+							randomSkewedXIndex = UnityEngine.Random.Range(middleXindex,RegionArrayMaxXIndex);
 						}
 						else if( i > middleXindex)
 						{
-							randomScewedXIndex = UnityEngine.Random.Range(0, middleXindex);
+							randomSkewedXIndex = UnityEngine.Random.Range(0, middleXindex);
 						}
 						else
 						{
 							randomY = UnityEngine.Random.Range (0, RegionArrayMaxYIndex);
-							randomScewedXIndex = UnityEngine.Random.Range (0, RegionArrayMaxXIndex);
+							randomSkewedXIndex = UnityEngine.Random.Range (0, RegionArrayMaxXIndex);
 						}
-						correspondingRegion.regionIndex = randomScewedXIndex.ToString() + "," + randomY.ToString();
+						correspondingRegion.regionIndex = randomSkewedXIndex.ToString() + "," + randomY.ToString();
 					}
 				}
 			}
@@ -339,22 +338,22 @@ public class PenaltyGKScript : MonoBehaviour {
 
 	private void ChooseSide()
     {
-		float x = 0;
+		float threshold = 0;
 
 		// The threshold is the chance of guessing the wrong side, falling from 0.5 at level 1 to
 		// 0.1 at level 5.
 		switch (GoalKeeperLevel) {
-			case 1: x = 0.5f; break;
-			case 2: x = 0.4f; break;
-			case 3: x = 0.3f; break;
-			case 4: x = 0.2f; break;
-			case 5: x = 0.1f; break;
+			case 1: threshold = 0.5f; break;
+			case 2: threshold = 0.4f; break;
+			case 3: threshold = 0.3f; break;
+			case 4: threshold = 0.2f; break;
+			case 5: threshold = 0.1f; break;
 		}
 
-		float saga = UnityEngine.Random.Range(0f, 1f);;
+		float diceRoll = UnityEngine.Random.Range(0f, 1f);
 
-		// saga lies in [0, 1], so a threshold of 0 always gives the right side.
-		if(saga >= x)
+		// diceRoll lies in [0, 1], so a threshold of 0 always gives the right side.
+		if(diceRoll >= threshold)
         {
 			bRightSide = true;
 		} 
@@ -366,21 +365,21 @@ public class PenaltyGKScript : MonoBehaviour {
 
 	private void ChooseRightOrWrongRegion()
     {
-		float x = 0;
+		float threshold = 0;
 
 		// The threshold is the chance of missing the region on the correct side, falling from 0.8
 		// at level 1 to 0.12 at level 5.
 		switch (GoalKeeperLevel) {
-			case 1: x = 0.8f; break;
-			case 2: x = 0.5f; break;
-			case 3: x = 0.3f; break;
-			case 4: x = 0.2f; break;
-			case 5: x = 0.12f; break;
+			case 1: threshold = 0.8f; break;
+			case 2: threshold = 0.5f; break;
+			case 3: threshold = 0.3f; break;
+			case 4: threshold = 0.2f; break;
+			case 5: threshold = 0.12f; break;
 		}
 
-		float saga = UnityEngine.Random.Range(0f, 1f);;
+		float diceRoll = UnityEngine.Random.Range(0f, 1f);
 		
-		if(saga >= x)
+		if(diceRoll >= threshold)
         {
 			bRightRegion= true;
 		} 
@@ -399,8 +398,8 @@ public class PenaltyGKScript : MonoBehaviour {
 
 			if (penaltyGKAnimationState == PenaltyGKAnimationState.Idle) {
 				// The int overload excludes the upper bound, so this yields Idle1 up to Idle3.
-				int x = UnityEngine.Random.Range (1, IdleAnimationNumber + 1);
-				animationName = animationName+"Idle"+x.ToString ();
+				int idleIndex = UnityEngine.Random.Range (1, IdleAnimationNumber + 1);
+				animationName = animationName+"Idle"+idleIndex.ToString ();
 			} else if (penaltyGKAnimationState == PenaltyGKAnimationState.Preparation) {
 				animationName += "Preparation";
 				Debug.Log(animationName);
@@ -456,8 +455,8 @@ public class PenaltyGKScript : MonoBehaviour {
 			animationName = "Penalty_" + GameProperties.locationType + "_";
 
 			if (penaltyGKAnimationState == PenaltyGKAnimationState.Idle) {
-				int x = UnityEngine.Random.Range (1, IdleAnimationNumber + 1);
-				animationName = animationName + "Idle" + x.ToString ();
+				int idleIndex = UnityEngine.Random.Range (1, IdleAnimationNumber + 1);
+				animationName = animationName + "Idle" + idleIndex.ToString ();
 			} else if (penaltyGKAnimationState == PenaltyGKAnimationState.Preparation) {
 				animationName += "Preparation";
 			} else if (penaltyGKAnimationState == PenaltyGKAnimationState.Jump){
@@ -555,7 +554,7 @@ public class PenaltyGKScript : MonoBehaviour {
 		}
 	}
 
-	public IEnumerator preparationasd ()
+	public IEnumerator stepThroughPreparation ()
 	{
 		animator.Play("Base Layer.Penalty_indoor_Preparation", 0, 0.0f);
 		yield return new WaitForSeconds(0.5f);
