@@ -5,21 +5,21 @@ using UnityEngine;
 
 public class ArcadeScript : MonoBehaviour
 {
-    private float StadiumBallDistanceToBallCameraHypotenouse = 20F;
-    private float StadiumBallDistanceToGoalPostCameraHypotenouse = 12F;
-    private float StadiumKickerDistanceToCameraHypotenouse = 1.7F;
+    private float StadiumBallDistanceToBallCameraHypotenuse = 20F;
+    private float StadiumBallDistanceToGoalPostCameraHypotenuse = 12F;
+    private float StadiumKickerDistanceToCameraHypotenuse = 1.7F;
     private float StadiumBarrageMinZDistance = 9.15F;
     private float StadiumBarrageMaxZDistance = 12.15F;
 
-    private float IndoorBallDistanceToBallCameraHypotenouse = 10F;
-    private float IndoorBallDistanceToGoalPostCameraHypotenouse = 8F;
-    private float IndoorKickerDistanceToCameraHypotenouse = 1.4F;
+    private float IndoorBallDistanceToBallCameraHypotenuse = 10F;
+    private float IndoorBallDistanceToGoalPostCameraHypotenuse = 8F;
+    private float IndoorKickerDistanceToCameraHypotenuse = 1.4F;
     private float IndoorBarrageMinZDistance = 3.0F;
     private float IndoorBarrageMaxZDistance = 5.0F;
 
-    private float OutdoorBallDistanceToBallCameraHypotenouse = 20F; //Ball distance to ball camera
-    private float OutdoorBallDistanceToGoalPostCameraHypotenouse = 12F; //Ball distance to goalpost camera
-    private float OutdoorKickerDistanceToCameraHypotenouse = 3F; //Kicker distance to main camera
+    private float OutdoorBallDistanceToBallCameraHypotenuse = 20F; //Ball distance to ball camera
+    private float OutdoorBallDistanceToGoalPostCameraHypotenuse = 12F; //Ball distance to goalpost camera
+    private float OutdoorKickerDistanceToCameraHypotenuse = 3F; //Kicker distance to main camera
 
     private GameObject HalfField;
     private GameObject PenaltyArea;
@@ -346,9 +346,9 @@ public class ArcadeScript : MonoBehaviour
         ballCamera.enabled = true;
         ballCameraAnimation.Play("Intro");
     }
-    private void ChangeAlpha(GameObject gameObject, float a)
+    private void ChangeAlpha(GameObject gameObject, float alpha)
     {
-        gameObject.renderer.material.color = new Color(gameObject.renderer.material.color.r, gameObject.renderer.material.color.g, gameObject.renderer.material.color.b, a);
+        gameObject.renderer.material.color = new Color(gameObject.renderer.material.color.r, gameObject.renderer.material.color.g, gameObject.renderer.material.color.b, alpha);
     }
     private string DecideBlockHeight()
     {
@@ -422,15 +422,15 @@ public class ArcadeScript : MonoBehaviour
     /// </summary>
     private void PopulateDifficultySwitchList()
     {
-        int _difficultyLevelSwitchInterval = 0;
+        int _previousSwitchGoalCount = 0;
         for (int i = 0; i < 8; i++)
         {
             // Each switch point falls 6 to 8 goals after the one before it, because the upper
             // bound is exclusive. For example, draws of 7, 6 and 8 produce the goal counts 7, 13
             // and 21.
-            int _randomDifficultySwitchIndex = UnityEngine.Random.Range(_difficultyLevelSwitchInterval + 6, _difficultyLevelSwitchInterval + 9);
-            DifficultySwitchList.Add(_randomDifficultySwitchIndex);
-            _difficultyLevelSwitchInterval = _randomDifficultySwitchIndex;
+            int _switchGoalCount = UnityEngine.Random.Range(_previousSwitchGoalCount + 6, _previousSwitchGoalCount + 9);
+            DifficultySwitchList.Add(_switchGoalCount);
+            _previousSwitchGoalCount = _switchGoalCount;
         }
     }
 
@@ -550,19 +550,19 @@ public class ArcadeScript : MonoBehaviour
 
         if (GameProperties.locationType == "stadium")
         {
-            distanceToCamera = StadiumKickerDistanceToCameraHypotenouse + distanceToBallGoalPost;
+            distanceToCamera = StadiumKickerDistanceToCameraHypotenuse + distanceToBallGoalPost;
         }
         else if (GameProperties.locationType == "indoor")
         {
-            distanceToCamera = IndoorKickerDistanceToCameraHypotenouse + distanceToBallGoalPost;
+            distanceToCamera = IndoorKickerDistanceToCameraHypotenuse + distanceToBallGoalPost;
         }
         else if (GameProperties.locationType == "outdoor")
         {
-            distanceToCamera = OutdoorKickerDistanceToCameraHypotenouse + distanceToBallGoalPost;
+            distanceToCamera = OutdoorKickerDistanceToCameraHypotenuse + distanceToBallGoalPost;
         }
 
-        var yOfBallGoalPost = ballCenterZ - goalPostCenterZ;
-        var distanceToCameraOfZ = yOfBallGoalPost * distanceToCamera / distanceToBallGoalPost;
+        var zOfBallGoalPost = ballCenterZ - goalPostCenterZ;
+        var distanceToCameraOfZ = zOfBallGoalPost * distanceToCamera / distanceToBallGoalPost;
 
         var xOfBallGoalPost = ballCenterX - goalPostCenterX;
         var distanceToCameraOfX = xOfBallGoalPost * distanceToCamera / distanceToBallGoalPost;
@@ -657,12 +657,12 @@ public class ArcadeScript : MonoBehaviour
             else if (Ball.transform.position.x <= GoalPost.transform.position.x)
             {
                 //sag kale diregi
-                AIFreeKickGK.transform.position = new Vector3((GoalPost.transform.renderer.bounds.max.x + GoalPost.transform.position.x) / 2, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + z_val);
+                AIFreeKickGK.transform.position = new Vector3((GoalPost.renderer.bounds.max.x + GoalPost.transform.position.x) / 2, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + z_val);
             }
             else
             {
                 //sol kale diregi
-                AIFreeKickGK.transform.position = new Vector3((GoalPost.transform.renderer.bounds.min.x + GoalPost.transform.position.x) / 2, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + z_val);
+                AIFreeKickGK.transform.position = new Vector3((GoalPost.renderer.bounds.min.x + GoalPost.transform.position.x) / 2, AIFreeKickGK.transform.position.y, GoalPost.transform.position.z + z_val);
             }
                 //-------------------------------------------------------     
         }
@@ -812,7 +812,7 @@ public class ArcadeScript : MonoBehaviour
 
         // The coordinates are truncated to whole units, which can pull a point slightly outside
         // the region toward zero. The y value keeps the ball resting on the ground.
-        Ball.transform.position = new Vector3(((int)randomX), 0.08F, ((int)randomZ));
+        Ball.transform.position = new Vector3((int)randomX, 0.08F, (int)randomZ);
         Ball.transform.rotation = Quaternion.identity;
 
         // This position is reused by ResetBallOnSwitch to put the ball back after a shot.
@@ -835,22 +835,22 @@ public class ArcadeScript : MonoBehaviour
 
         if (GameProperties.locationType == "stadium")
         {
-            distanceToBallCamera = StadiumBallDistanceToBallCameraHypotenouse + distanceToBallGoalPost;
+            distanceToBallCamera = StadiumBallDistanceToBallCameraHypotenuse + distanceToBallGoalPost;
         }
         else if (GameProperties.locationType == "indoor")
         {
-            distanceToBallCamera = IndoorBallDistanceToBallCameraHypotenouse + distanceToBallGoalPost;
+            distanceToBallCamera = IndoorBallDistanceToBallCameraHypotenuse + distanceToBallGoalPost;
         }
         else if (GameProperties.locationType == "outdoor")
         {
-            distanceToBallCamera = OutdoorBallDistanceToBallCameraHypotenouse + distanceToBallGoalPost;
+            distanceToBallCamera = OutdoorBallDistanceToBallCameraHypotenuse + distanceToBallGoalPost;
         }
 
-        var yOfBallGoalPost = ballCenterZ - goalPostCenterZ;
+        var zOfBallGoalPost = ballCenterZ - goalPostCenterZ;
         // The offset scales along the goal-to-ball direction, so the camera sits on the same line,
         // this far past the goal and behind the ball. For example, a 25 m shot at the stadium puts
         // the camera 45 m from the goal centre.
-        var distanceToBallCameraOfZ = yOfBallGoalPost * distanceToBallCamera / distanceToBallGoalPost;
+        var distanceToBallCameraOfZ = zOfBallGoalPost * distanceToBallCamera / distanceToBallGoalPost;
 
         var xOfBallGoalPost = ballCenterX - goalPostCenterX;
         var distanceToBallCameraOfX = xOfBallGoalPost * distanceToBallCamera / distanceToBallGoalPost;
@@ -875,20 +875,20 @@ public class ArcadeScript : MonoBehaviour
           
         if (Ball.transform.position.x>=0)
         {
-            barrageXPart = Ball.transform.position.x-(GoalPost.transform).renderer.bounds.max.x;
-            barrageZPart = Ball.transform.position.z - (GoalPost.transform).renderer.bounds.max.z;
+            barrageXPart = Ball.transform.position.x-GoalPost.renderer.bounds.max.x;
+            barrageZPart = Ball.transform.position.z - GoalPost.renderer.bounds.max.z;
         }
         else
         {
-            barrageXPart = Ball.transform.position.x-(GoalPost.transform).renderer.bounds.min.x;
-            barrageZPart = Ball.transform.position.z - (GoalPost.transform).renderer.bounds.max.z;
+            barrageXPart = Ball.transform.position.x-GoalPost.renderer.bounds.min.x;
+            barrageZPart = Ball.transform.position.z - GoalPost.renderer.bounds.max.z;
         }
 
-        var distanceBet = Mathf.Sqrt((barrageZPart*barrageZPart)+(barrageXPart*barrageXPart));
-        var ratioToBarrage = 0F;
-        var ratioToBarrage2 = 0F;
+        var ballToGoalDistance = Mathf.Sqrt((barrageZPart*barrageZPart)+(barrageXPart*barrageXPart));
+        var zOffsetFromGoal = 0F;
+        var xOffsetFromBall = 0F;
 
-        // Only stadium and indoor are handled. For other locations both ratios stay 0, and the
+        // Only stadium and indoor are handled. For other locations both offsets stay 0, and the
         // point falls at the ball's x and the goal's max z.
         if (GameProperties.locationType == "stadium")
         {
@@ -896,16 +896,16 @@ public class ArcadeScript : MonoBehaviour
             // measured back from the ball. The corner used is the post on the ball's side of
             // centre. For example, with a 20 m distance and a 9.15 m offset, the Z part scales by
             // 10.85/20.
-            ratioToBarrage = barrageZPart * (distanceBet - StadiumBarrageMinZDistance) / distanceBet;
-            ratioToBarrage2 = barrageXPart * StadiumBarrageMinZDistance / distanceBet;
+            zOffsetFromGoal = barrageZPart * (ballToGoalDistance - StadiumBarrageMinZDistance) / ballToGoalDistance;
+            xOffsetFromBall = barrageXPart * StadiumBarrageMinZDistance / ballToGoalDistance;
         }
         else if (GameProperties.locationType == "indoor")
         {
-            ratioToBarrage = barrageZPart * (distanceBet - IndoorBarrageMinZDistance) / distanceBet;
-            ratioToBarrage2 = barrageXPart * IndoorBarrageMinZDistance / distanceBet;
+            zOffsetFromGoal = barrageZPart * (ballToGoalDistance - IndoorBarrageMinZDistance) / ballToGoalDistance;
+            xOffsetFromBall = barrageXPart * IndoorBarrageMinZDistance / ballToGoalDistance;
         }
-        var barrageLineMinZ = (GoalPost.transform).renderer.bounds.max.z + ratioToBarrage;
-        var barrageLineMinX = Ball.transform.position.x - ratioToBarrage2;
+        var barrageLineMinZ = GoalPost.renderer.bounds.max.z + zOffsetFromGoal;
+        var barrageLineMinX = Ball.transform.position.x - xOffsetFromBall;
         barrageRegionMinLine.Point = new Vector2(barrageLineMinX,barrageLineMinZ);
     }
     private void CalculateBarrageRegionMaxPoint()
@@ -916,32 +916,32 @@ public class ArcadeScript : MonoBehaviour
         var barrageXPart = 0F;
         if (Ball.transform.position.x>=0)
         {
-            barrageXPart = Ball.transform.position.x-(GoalPost.transform).renderer.bounds.max.x;
+            barrageXPart = Ball.transform.position.x-GoalPost.renderer.bounds.max.x;
         }
         else
         {
-            barrageXPart = Ball.transform.position.x-(GoalPost.transform).renderer.bounds.min.x;
+            barrageXPart = Ball.transform.position.x-GoalPost.renderer.bounds.min.x;
         }
 
-        var distanceBet = Mathf.Sqrt((barrageZPart * barrageZPart) + (barrageXPart * barrageXPart));
+        var ballToGoalDistance = Mathf.Sqrt((barrageZPart * barrageZPart) + (barrageXPart * barrageXPart));
 
-        var ratioToBarrage = 0F;
-        var ratioToBarrage2 = 0F;
+        var zOffsetFromGoal = 0F;
+        var xOffsetFromBall = 0F;
 
 
         if (GameProperties.locationType == "stadium")
         {
-            ratioToBarrage = barrageZPart * (distanceBet - StadiumBarrageMaxZDistance) / distanceBet;
-            ratioToBarrage2 = barrageXPart * StadiumBarrageMaxZDistance / distanceBet;
+            zOffsetFromGoal = barrageZPart * (ballToGoalDistance - StadiumBarrageMaxZDistance) / ballToGoalDistance;
+            xOffsetFromBall = barrageXPart * StadiumBarrageMaxZDistance / ballToGoalDistance;
         }
         else if (GameProperties.locationType == "indoor")
         {
-            ratioToBarrage = barrageZPart * (distanceBet - IndoorBarrageMaxZDistance) / distanceBet;
-            ratioToBarrage2 = barrageXPart * IndoorBarrageMaxZDistance / distanceBet;
+            zOffsetFromGoal = barrageZPart * (ballToGoalDistance - IndoorBarrageMaxZDistance) / ballToGoalDistance;
+            xOffsetFromBall = barrageXPart * IndoorBarrageMaxZDistance / ballToGoalDistance;
         }
 
-        var barrageLineMaxZ = (GoalPost.transform).transform.position.z + ratioToBarrage;
-        var barrageLineMaxX = Ball.transform.position.x - ratioToBarrage2;
+        var barrageLineMaxZ = GoalPost.transform.position.z + zOffsetFromGoal;
+        var barrageLineMaxX = Ball.transform.position.x - xOffsetFromBall;
         barrageRegionMaxLine.Point = new Vector2(barrageLineMaxX, barrageLineMaxZ);
     }
     private void CalculateBarrageRegion()
@@ -977,7 +977,7 @@ public class ArcadeScript : MonoBehaviour
         //D*D=BarrageX*BarrageX + BarrageZ*BarrageZ
         var barrageZPart = Ball.transform.position.z - GoalPost.transform.position.z;
         var barrageXPart = Ball.transform.position.x - GoalPost.transform.position.x;
-        var distanceBet = Mathf.Sqrt((barrageXPart * barrageXPart) + (barrageZPart * barrageZPart));
+        var ballToGoalDistance = Mathf.Sqrt((barrageXPart * barrageXPart) + (barrageZPart * barrageZPart));
         // The ratio picks the wall's distance from the ball. At 0.4 or below the wall uses the max
         // line, between 0.4 and 0.6 it uses the midpoint of the two lines, and above 0.6 it uses
         // the min line. For example, GKDifficulty 3 gives 3/5 = 0.6, which is the midpoint.
@@ -1009,27 +1009,27 @@ public class ArcadeScript : MonoBehaviour
             {
                 if (Ball.transform.position.x < 0)
                 {
-                    if (distanceBet < 25f)
+                    if (ballToGoalDistance < 25f)
                     {
                         // Each extra block shifts sideways by one third of the body width, so the
                         // blocks overlap into a wall. They shift toward positive x when the ball
                         // is left of centre and toward negative x otherwise.
-                        _block.transform.position = new Vector3(xCoordinate + _body.transform.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
+                        _block.transform.position = new Vector3(xCoordinate + _body.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
                     }
                     else
                     {
-                        _block.transform.position = new Vector3(xCoordinate + _body.transform.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
+                        _block.transform.position = new Vector3(xCoordinate + _body.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
                     }
                 }
                 else
                 {
-                    if (distanceBet > 25f)
+                    if (ballToGoalDistance > 25f)
                     {
-                        _block.transform.position = new Vector3(xCoordinate - _body.transform.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
+                        _block.transform.position = new Vector3(xCoordinate - _body.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
                     }
                     else
                     {
-                        _block.transform.position = new Vector3(xCoordinate - _body.transform.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
+                        _block.transform.position = new Vector3(xCoordinate - _body.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
                     }
                 }
             }    
@@ -1037,24 +1037,24 @@ public class ArcadeScript : MonoBehaviour
             {
                 if (Ball.transform.position.x < 0)
                 {
-                    if (distanceBet < 10f)
+                    if (ballToGoalDistance < 10f)
                     {
-                        _block.transform.position = new Vector3(xCoordinate + _body.transform.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
+                        _block.transform.position = new Vector3(xCoordinate + _body.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
                     }
                     else
                     {
-                        _block.transform.position = new Vector3(xCoordinate + _body.transform.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
+                        _block.transform.position = new Vector3(xCoordinate + _body.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
                     }
                 }
                 else
                 {
-                    if (distanceBet > 10f)
+                    if (ballToGoalDistance > 10f)
                     {
-                        _block.transform.position = new Vector3(xCoordinate - _body.transform.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
+                        _block.transform.position = new Vector3(xCoordinate - _body.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
                     }
                     else
                     {
-                        _block.transform.position = new Vector3(xCoordinate - _body.transform.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
+                        _block.transform.position = new Vector3(xCoordinate - _body.renderer.bounds.size.x / 3f * i, 0F, zCoordinate);
                     }
                 }
             }
@@ -1091,9 +1091,9 @@ public class ArcadeScript : MonoBehaviour
     }
     public void CheckIfBallCameraIsBehindAdvertisementBoards()
     {
-        Vector3 ballPosition = Camera.main.WorldToScreenPoint(Ball.transform.position);
+        Vector3 ballScreenPoint = Camera.main.WorldToScreenPoint(Ball.transform.position);
 
-        Ray ray = ballCamera.ScreenPointToRay(ballPosition);
+        Ray ray = ballCamera.ScreenPointToRay(ballScreenPoint);
         RaycastHit hit = new RaycastHit();
         // Casts from the ball camera through the ball's screen point. The first object hit that is
         // not the ball, the field or RayCollider is moved to the barrier layer and loses its

@@ -27,19 +27,19 @@ public class PracticeScript : MonoBehaviour {
 	GameObject MaskedObject; // Gameobject that gets collider and layer disabled for ballcamera collision
 	
 	// Stadium distance constants
-	float StadiumBallDistanceToBallCameraHypotenouse = 20f; // Hypotenouse of ball - ball camera distance
-	float StadiumBallDistanceToGoalPostCameraHypotenouse = 12f; 
-	float StadiumKickerDistanceToCameraHypotenouse = 1.7f;
+	float StadiumBallDistanceToBallCameraHypotenuse = 20f; // Hypotenuse of ball - ball camera distance
+	float StadiumBallDistanceToGoalPostCameraHypotenuse = 12f; 
+	float StadiumKickerDistanceToCameraHypotenuse = 1.7f;
 	
 	// Indoor distance constants
-	float IndoorBallDistanceToBallCameraHypotenouse = 10f; // Hypotenouse of ball - ball camera distance
-	float IndoorBallDistanceToGoalPostCameraHypotenouse = 8f; 
-	float IndoorKickerDistanceToCameraHypotenouse = 1.4f;
+	float IndoorBallDistanceToBallCameraHypotenuse = 10f; // Hypotenuse of ball - ball camera distance
+	float IndoorBallDistanceToGoalPostCameraHypotenuse = 8f; 
+	float IndoorKickerDistanceToCameraHypotenuse = 1.4f;
 	
 	// Outdoor distance constants
-	float OutdoorBallDistanceToBallCameraHypotenouse = 20f; // Hypotenouse of ball - ball camera distance
-	float OutdoorBallDistanceToGoalPostCameraHypotenouse = 12f; 
-	float OutdoorKickerDistanceToCameraHypotenouse = 3f;
+	float OutdoorBallDistanceToBallCameraHypotenuse = 20f; // Hypotenuse of ball - ball camera distance
+	float OutdoorBallDistanceToGoalPostCameraHypotenuse = 12f; 
+	float OutdoorKickerDistanceToCameraHypotenuse = 3f;
 	
 	// Difficulty constants
 	public float CurrentDifficultyLevel = 3;
@@ -322,8 +322,8 @@ public class PracticeScript : MonoBehaviour {
 		ballCameraAnimation.Play ("Intro");
 	}
 	
-	void ChangeAlpha(GameObject gameObject, float a){
-		gameObject.renderer.material.color=new Color (gameObject.renderer.material.color.r, gameObject.renderer.material.color.g, gameObject.renderer.material.color.b, a);
+	void ChangeAlpha(GameObject gameObject, float alpha){
+		gameObject.renderer.material.color=new Color (gameObject.renderer.material.color.r, gameObject.renderer.material.color.g, gameObject.renderer.material.color.b, alpha);
 	}
 	
 	void InitScripts() {
@@ -402,12 +402,11 @@ public class PracticeScript : MonoBehaviour {
 		// Restore the collision mesh
 		if(MaskedObject!=null){
 			
-			Transform[] haha = MaskedObject.GetComponentsInChildren<Transform>(true);
-			foreach(Transform transform in haha){
-				if(transform.name=="TribuneWall"){
-					transform.gameObject.layer=LayerMask.NameToLayer("Ignore Raycast");
+			foreach(Transform child in MaskedObject.GetComponentsInChildren<Transform>(true)){
+				if(child.name=="TribuneWall"){
+					child.gameObject.layer=LayerMask.NameToLayer("Ignore Raycast");
 				} else {
-					transform.gameObject.layer=LayerMask.NameToLayer("Default");
+					child.gameObject.layer=LayerMask.NameToLayer("Default");
 				}
 			}
 			
@@ -435,33 +434,33 @@ public class PracticeScript : MonoBehaviour {
 		float ballX=Ball.transform.position.x;
 		float ballZ=Ball.transform.position.z;
 		
-		float ballGoalDistanceHypotenouse=Mathf.Sqrt((ballX-goalPostX)*(ballX-goalPostX)+(ballZ-goalPostZ)*(ballZ-goalPostZ));
+		float ballGoalDistanceHypotenuse=Mathf.Sqrt((ballX-goalPostX)*(ballX-goalPostX)+(ballZ-goalPostZ)*(ballZ-goalPostZ));
 		
 		// Kicker X, Kicker Y, Kicker Z
 		float kickerX=0;
 		float kickerY=0;
 		float kickerZ=0;
-		float kickerBallDistanceHypotenouse=0;
+		float kickerGoalDistanceHypotenuse=0;
 		
 		
 		if(GameProperties.locationType=="stadium"){
-			kickerBallDistanceHypotenouse=StadiumKickerDistanceToCameraHypotenouse+ballGoalDistanceHypotenouse;
+			kickerGoalDistanceHypotenuse=StadiumKickerDistanceToCameraHypotenuse+ballGoalDistanceHypotenuse;
 		} else if(GameProperties.locationType=="indoor") {
-			kickerBallDistanceHypotenouse=IndoorKickerDistanceToCameraHypotenouse+ballGoalDistanceHypotenouse;	
+			kickerGoalDistanceHypotenuse=IndoorKickerDistanceToCameraHypotenuse+ballGoalDistanceHypotenuse;	
 		} else if(GameProperties.locationType=="outdoor") {
-			kickerBallDistanceHypotenouse=OutdoorKickerDistanceToCameraHypotenouse+ballGoalDistanceHypotenouse;	
+			kickerGoalDistanceHypotenuse=OutdoorKickerDistanceToCameraHypotenuse+ballGoalDistanceHypotenuse;	
 		}
 		
-		float kickerZMinusGoalPostZ=ballZ-goalPostZ;
-		float kickerZDividedByBallCameraDistanceHypotenouse=kickerZMinusGoalPostZ*kickerBallDistanceHypotenouse/ballGoalDistanceHypotenouse;
+		float ballZMinusGoalPostZ=ballZ-goalPostZ;
+		float kickerZOffsetFromGoalPost=ballZMinusGoalPostZ*kickerGoalDistanceHypotenuse/ballGoalDistanceHypotenuse;
 		
-		float kickerXMinusGoalPostX=ballX-goalPostX;
-		float kickerXDividedByKickerBallDistanceHypotenouse=kickerXMinusGoalPostX*kickerBallDistanceHypotenouse/ballGoalDistanceHypotenouse;	
+		float ballXMinusGoalPostX=ballX-goalPostX;
+		float kickerXOffsetFromGoalPost=ballXMinusGoalPostX*kickerGoalDistanceHypotenuse/ballGoalDistanceHypotenuse;	
 		
 		// Calculate x coordinates
-		kickerX=kickerXDividedByKickerBallDistanceHypotenouse+goalPostX;
+		kickerX=kickerXOffsetFromGoalPost+goalPostX;
 		kickerY=0;
-		kickerZ=goalPostZ+kickerZDividedByBallCameraDistanceHypotenouse;
+		kickerZ=goalPostZ+kickerZOffsetFromGoalPost;
 		
 		
 			// Beyond 5 units from the centre line, the kicker stands further out (2.6) and only
@@ -635,33 +634,33 @@ public class PracticeScript : MonoBehaviour {
 		float ballX=Ball.transform.position.x;
 		float ballZ=Ball.transform.position.z;
 		
-		float ballGoalDistanceHypotenouse=Mathf.Sqrt((ballX-goalPostX)*(ballX-goalPostX)+(ballZ-goalPostZ)*(ballZ-goalPostZ));
+		float ballGoalDistanceHypotenuse=Mathf.Sqrt((ballX-goalPostX)*(ballX-goalPostX)+(ballZ-goalPostZ)*(ballZ-goalPostZ));
 
 		// Ball camera X, Y, Z
 		float ballCamX=0;
 		float ballCamY=0;
 		float ballCamZ=0;
-		float ballDistanceHypotenouse=0;
+		float ballCamGoalDistanceHypotenuse=0;
 		
 		
 		if(GameProperties.locationType=="stadium"){
-			ballDistanceHypotenouse=StadiumBallDistanceToBallCameraHypotenouse+ballGoalDistanceHypotenouse;
+			ballCamGoalDistanceHypotenuse=StadiumBallDistanceToBallCameraHypotenuse+ballGoalDistanceHypotenuse;
 		} else if(GameProperties.locationType=="indoor") {
-			ballDistanceHypotenouse=IndoorBallDistanceToBallCameraHypotenouse+ballGoalDistanceHypotenouse;	
+			ballCamGoalDistanceHypotenuse=IndoorBallDistanceToBallCameraHypotenuse+ballGoalDistanceHypotenuse;	
 		} else if(GameProperties.locationType=="outdoor") {
-			ballDistanceHypotenouse=OutdoorBallDistanceToBallCameraHypotenouse+ballGoalDistanceHypotenouse;	
+			ballCamGoalDistanceHypotenuse=OutdoorBallDistanceToBallCameraHypotenuse+ballGoalDistanceHypotenuse;	
 		}
 		float ballZMinusGoalPostZ=ballZ-goalPostZ;
-		float ballZDividedByBallCameraDistanceHypotenouse=ballZMinusGoalPostZ*ballDistanceHypotenouse/ballGoalDistanceHypotenouse;
+		float ballCamZOffsetFromGoalPost=ballZMinusGoalPostZ*ballCamGoalDistanceHypotenuse/ballGoalDistanceHypotenuse;
 		
 		float ballXMinusGoalPostX=ballX-goalPostX;
-		float ballXDividedByBallCameraDistanceHypotenouse=ballXMinusGoalPostX*ballDistanceHypotenouse/ballGoalDistanceHypotenouse;
+		float ballCamXOffsetFromGoalPost=ballXMinusGoalPostX*ballCamGoalDistanceHypotenuse/ballGoalDistanceHypotenuse;
 		
 		// Calculate ball camera X coordinate
-		ballCamX=ballXDividedByBallCameraDistanceHypotenouse+goalPostX;
+		ballCamX=ballCamXOffsetFromGoalPost+goalPostX;
 		// Camera height is fixed at 2.25, whatever the ground slope or location.
 		ballCamY=2.25f;
-		ballCamZ=goalPostZ+ballZDividedByBallCameraDistanceHypotenouse;
+		ballCamZ=goalPostZ+ballCamZOffsetFromGoalPost;
 		
 		// Save final position of ball camera intro animation
 		finalBallCamPosition=new Vector3(ballCamX, ballCamY, ballCamZ);
@@ -706,9 +705,8 @@ public class PracticeScript : MonoBehaviour {
 			// Remembered so that the next turn can restore its layers and collider.
 			MaskedObject=rayCastHit.collider.gameObject;
 			
-			Transform[] haha = MaskedObject.GetComponentsInChildren<Transform>(true);
-			foreach(Transform transform in haha){
-				transform.gameObject.layer=LayerMask.NameToLayer("barrier");
+			foreach(Transform child in MaskedObject.GetComponentsInChildren<Transform>(true)){
+				child.gameObject.layer=LayerMask.NameToLayer("barrier");
 			}
 			
 			MaskedObject.collider.enabled=false;
