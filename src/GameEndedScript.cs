@@ -28,7 +28,7 @@ public class GameEndedScript : MonoBehaviour
     public GameObject mQuitButton;
     public GameObject mFinalGameEndedPanel;
 
-    private System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<DBTeam>> mGroupsList;
+    private Dictionary<string, List<DBTeam>> mGroupsList;
     private List<DBKnockOutTeam> mKnockOutTeams;
 
     private ScoreGenerator mScoreGenerator;
@@ -218,21 +218,21 @@ public class GameEndedScript : MonoBehaviour
                 // Each generated match is placed 55 units below the previous one.
                 // localMatchPosition counts only the matches drawn, so the rows leave no gaps.
                 newMatchPanel.transform.localPosition = new Vector3(newMatchPanel.transform.localPosition.x, newMatchPanel.transform.localPosition.y - ( localMatchPosition * 55.0f), 0);
-                UILabel team1NameLabel2 = newMatchPanel.transform.FindChild( "Team1NameLabel" ).gameObject.GetComponent<UILabel>();
-                team1NameLabel2.text = TeamContainer.mTeamDictionary[team1Name].mShortName;
-                UILabel team2NameLabel2 = newMatchPanel.transform.FindChild( "Team2NameLabel" ).gameObject.GetComponent<UILabel>();
-                team2NameLabel2.text = TeamContainer.mTeamDictionary[team2Name].mShortName;
-                UITexture team1FlagTexture = newMatchPanel.transform.FindChild( "Team1FlagTexture" ).gameObject.GetComponent<UITexture>();
-                team1FlagTexture.mainTexture = Resources.Load ("Flags/"+team1Name) as Texture;
-                UITexture team2FlagTexture = newMatchPanel.transform.FindChild( "Team2FlagTexture" ).gameObject.GetComponent<UITexture>();
-                team2FlagTexture.mainTexture = Resources.Load ("Flags/"+team2Name) as Texture;
+                UILabel rowTeam1NameLabel = newMatchPanel.transform.FindChild( "Team1NameLabel" ).gameObject.GetComponent<UILabel>();
+                rowTeam1NameLabel.text = TeamContainer.mTeamDictionary[team1Name].mShortName;
+                UILabel rowTeam2NameLabel = newMatchPanel.transform.FindChild( "Team2NameLabel" ).gameObject.GetComponent<UILabel>();
+                rowTeam2NameLabel.text = TeamContainer.mTeamDictionary[team2Name].mShortName;
+                UITexture rowTeam1FlagTexture = newMatchPanel.transform.FindChild( "Team1FlagTexture" ).gameObject.GetComponent<UITexture>();
+                rowTeam1FlagTexture.mainTexture = Resources.Load ("Flags/"+team1Name) as Texture;
+                UITexture rowTeam2FlagTexture = newMatchPanel.transform.FindChild( "Team2FlagTexture" ).gameObject.GetComponent<UITexture>();
+                rowTeam2FlagTexture.mainTexture = Resources.Load ("Flags/"+team2Name) as Texture;
 
                 KeyValuePair<int, int> scorePair = mScoreGenerator.generateScores(team1Name, team2Name);
-                UILabel team1ScoreLabel2 = newMatchPanel.transform.FindChild( "Team1ScoreLabel" ).gameObject.GetComponent<UILabel>();
-                team1ScoreLabel2.text = scorePair.Key.ToString();
+                UILabel rowTeam1ScoreLabel = newMatchPanel.transform.FindChild( "Team1ScoreLabel" ).gameObject.GetComponent<UILabel>();
+                rowTeam1ScoreLabel.text = scorePair.Key.ToString();
                 kMatch.Goals1 = scorePair.Key;
-                UILabel team2ScoreLabel2 = newMatchPanel.transform.FindChild( "Team2ScoreLabel" ).gameObject.GetComponent<UILabel>();
-                team2ScoreLabel2.text = scorePair.Value.ToString();
+                UILabel rowTeam2ScoreLabel = newMatchPanel.transform.FindChild( "Team2ScoreLabel" ).gameObject.GetComponent<UILabel>();
+                rowTeam2ScoreLabel.text = scorePair.Value.ToString();
                 kMatch.Goals2 = scorePair.Value;
 
                 localMatchPosition += 1;
@@ -366,10 +366,10 @@ public class GameEndedScript : MonoBehaviour
     {
         // The State column is the stage minus 2, so stage 4 reads State2, the column that the
         // previous round wrote. Teams with an empty value or "Eliminated" are out.
-        string stage = "State" + ( GameProperties.tournamentStage - 2 ).ToString();
-        Debug.Log( "State : " + stage );
+        string column = "State" + ( GameProperties.tournamentStage - 2 ).ToString();
+        Debug.Log( "State : " + column );
 
-        string query = "SELECT * FROM KnockOutTeams WHERE " + stage + " != '' AND " + stage + " != 'Eliminated'";
+        string query = "SELECT * FROM KnockOutTeams WHERE " + column + " != '' AND " + column + " != 'Eliminated'";
         List<DBKnockOutTeam> teamList = dbManager.Query<DBKnockOutTeam>(query);
 
         // The starting difficulty is 0, so a team with difficulty 0 or less is never picked. If
@@ -457,21 +457,21 @@ public class GameEndedScript : MonoBehaviour
             // mMatchLabelCounter is never reset, so rows from every group stack one after another
             // down the panel.
             newMatchPanel.transform.localPosition = new Vector3(newMatchPanel.transform.localPosition.x, newMatchPanel.transform.localPosition.y - ( mMatchLabelCounter * 55.0f), 0);
-            UILabel team1NameLabel2 = newMatchPanel.transform.FindChild( "Team1NameLabel" ).gameObject.GetComponent<UILabel>();
-            team1NameLabel2.text = TeamContainer.mTeamDictionary[team1Name].mShortName;
-            UILabel team2NameLabel2 = newMatchPanel.transform.FindChild( "Team2NameLabel" ).gameObject.GetComponent<UILabel>();
-            team2NameLabel2.text = TeamContainer.mTeamDictionary[team2Name].mShortName;
-            UITexture team1FlagTexture = newMatchPanel.transform.FindChild( "Team1FlagTexture" ).gameObject.GetComponent<UITexture>();
-            team1FlagTexture.mainTexture = Resources.Load ("Flags/"+team1Name) as Texture;
-            UITexture team2FlagTexture = newMatchPanel.transform.FindChild( "Team2FlagTexture" ).gameObject.GetComponent<UITexture>();
-            team2FlagTexture.mainTexture = Resources.Load ("Flags/"+team2Name) as Texture;
+            UILabel rowTeam1NameLabel = newMatchPanel.transform.FindChild( "Team1NameLabel" ).gameObject.GetComponent<UILabel>();
+            rowTeam1NameLabel.text = TeamContainer.mTeamDictionary[team1Name].mShortName;
+            UILabel rowTeam2NameLabel = newMatchPanel.transform.FindChild( "Team2NameLabel" ).gameObject.GetComponent<UILabel>();
+            rowTeam2NameLabel.text = TeamContainer.mTeamDictionary[team2Name].mShortName;
+            UITexture rowTeam1FlagTexture = newMatchPanel.transform.FindChild( "Team1FlagTexture" ).gameObject.GetComponent<UITexture>();
+            rowTeam1FlagTexture.mainTexture = Resources.Load ("Flags/"+team1Name) as Texture;
+            UITexture rowTeam2FlagTexture = newMatchPanel.transform.FindChild( "Team2FlagTexture" ).gameObject.GetComponent<UITexture>();
+            rowTeam2FlagTexture.mainTexture = Resources.Load ("Flags/"+team2Name) as Texture;
 
             KeyValuePair<int, int> scorePair = mScoreGenerator.generateScores(team1Name, team2Name);
-            UILabel team1ScoreLabel2 = newMatchPanel.transform.FindChild( "Team1ScoreLabel" ).gameObject.GetComponent<UILabel>();
-            team1ScoreLabel2.text = scorePair.Key.ToString();
+            UILabel rowTeam1ScoreLabel = newMatchPanel.transform.FindChild( "Team1ScoreLabel" ).gameObject.GetComponent<UILabel>();
+            rowTeam1ScoreLabel.text = scorePair.Key.ToString();
             gMatch.Goals1 = scorePair.Key;
-            UILabel team2ScoreLabel2 = newMatchPanel.transform.FindChild( "Team2ScoreLabel" ).gameObject.GetComponent<UILabel>();
-            team2ScoreLabel2.text = scorePair.Value.ToString();
+            UILabel rowTeam2ScoreLabel = newMatchPanel.transform.FindChild( "Team2ScoreLabel" ).gameObject.GetComponent<UILabel>();
+            rowTeam2ScoreLabel.text = scorePair.Value.ToString();
             gMatch.Goals2 = scorePair.Value;
             
             mMatchLabelCounter++;
@@ -553,7 +553,7 @@ public class GameEndedScript : MonoBehaviour
             }
         }
         
-        string query = "UPDATE KnockOutTeams SET " + column.ToString() + " = ? WHERE TeamName = ?";
+        string query = "UPDATE KnockOutTeams SET " + column + " = ? WHERE TeamName = ?";
         dbManager.Execute(query, state, teamName);
     }
 

@@ -67,9 +67,9 @@ public class GroupsSceneScript : MonoBehaviour
 		{
 			// Walks the children in reverse so removing earlier labels does not shift the indices
 			// still to be visited.
-			for (int label = mGroupPanels[groupCounter - 1].transform.childCount - 1; label >= 0; label--)
+			for (int childIndex = mGroupPanels[groupCounter - 1].transform.childCount - 1; childIndex >= 0; childIndex--)
 			{
-				GameObject child = mGroupPanels[groupCounter - 1].transform.GetChild(label).gameObject;
+				GameObject child = mGroupPanels[groupCounter - 1].transform.GetChild(childIndex).gameObject;
 				
 				if (child.name == "teamNameLabel(Clone)")
 				{
@@ -125,21 +125,21 @@ public class GroupsSceneScript : MonoBehaviour
 		
 		
 		// Only a non-official player team gets a swap target; if no official team shares its seed,
-		// temp is empty and Random.Range(0, 0) returns 0, so the index throws.
+		// candidates is empty and Random.Range(0, 0) returns 0, so the index throws.
 		if (!(mTeamDictionary[GameProperties.team].mIsOfficial))
 		{
 			Debug.Log("SWAP");
-			List<Team> temp = new List<Team>();
+			List<Team> candidates = new List<Team>();
 			
 			foreach (KeyValuePair<string, Team> kvp in mTeamDictionary)
 			{
 				if (kvp.Value.mIsOfficial == true && kvp.Value.mSeed == mTeamDictionary[GameProperties.team].mSeed)
 				{
-					temp.Add(kvp.Value);
+					candidates.Add(kvp.Value);
 				}
 			}
 			
-			teamToEliminate = temp[UnityEngine.Random.Range(0, temp.Count)].mName;
+			teamToEliminate = candidates[UnityEngine.Random.Range(0, candidates.Count)].mName;
 		}
 		
 		return teamToEliminate;
@@ -152,41 +152,41 @@ public class GroupsSceneScript : MonoBehaviour
 	/// </summary>
 	public void onRandomClicked()
 	{
-		List<List<Team>> teams = new List<List<Team>>();
+		List<List<Team>> teamsBySeed = new List<List<Team>>();
 		
 		for (int seed = 1; seed < 5; seed++)
 		{
-			List<Team> temp = new List<Team>();
+			List<Team> seedTeams = new List<Team>();
 			
 			foreach (KeyValuePair<string, Team> kvp in mTeamDictionary)
 			{
 				kvp.Value.mIsOfficial = false;
 				if (kvp.Value.mSeed == seed)
 				{
-					temp.Add(kvp.Value);
+					seedTeams.Add(kvp.Value);
 				}
 			}
 			
-			teams.Add(temp);
+			teamsBySeed.Add(seedTeams);
 		}
 		
 		foreach (KeyValuePair<int, Group> group in mGroupDictionary)
 		{
 			group.Value.mTeams.Clear();
 			
-			foreach (List<Team> tempList in teams)
+			foreach (List<Team> seedTeams in teamsBySeed)
 			{
-				bool fin = false;
+				bool picked = false;
 				
-				while(!fin)
+				while(!picked)
 				{
-					Team team = tempList[UnityEngine.Random.Range(0, tempList.Count)];
+					Team team = seedTeams[UnityEngine.Random.Range(0, seedTeams.Count)];
 					
 					if (!team.mIsOfficial)
 					{
 						group.Value.mTeams.Add(team);
 						team.mIsOfficial = true;
-						fin = true;
+						picked = true;
 					}	
 				}
 			}
@@ -237,19 +237,19 @@ public class GroupsSceneScript : MonoBehaviour
 	
 	private void commitTeams()
 	{
-		int tempCounter = 0;
+		int rowId = 0;
 		
 		foreach (KeyValuePair<int, Group> kvp in mGroupDictionary)
 		{
 			foreach (Team team in kvp.Value.mTeams)
 			{
-				// The three trailing zeros initialise the remaining columns, and tempCounter gives
+				// The three trailing zeros initialise the remaining columns, and rowId gives
 				// each row a running id starting at 0.
 				string preExecQuery = "INSERT INTO Teams VALUES(?,?,?,?,0,0,0)";
 				
-				dbManager.Execute(preExecQuery, tempCounter, team.mName, team.mShortName, kvp.Value.mName);
+				dbManager.Execute(preExecQuery, rowId, team.mName, team.mShortName, kvp.Value.mName);
 				
-				tempCounter++;
+				rowId++;
 			}
 		}
 		

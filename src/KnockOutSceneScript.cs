@@ -68,10 +68,10 @@ public class KnockOutSceneScript : MonoBehaviour
 		}
 	}
 	
-	private void fillMatchResults(int state)
+	private void fillMatchResults(int stage)
 	{
 		int beginIndex = 0, numberOfIterations = 0;
-		switch (state)
+		switch (stage)
 		{
 			case 4:
 				beginIndex = 0;
@@ -104,11 +104,11 @@ public class KnockOutSceneScript : MonoBehaviour
 		
 	}
 	
-	private void fillMatches(int state)
+	private void fillMatches(int stage)
 	{
 		int beginIndex = 0, numberOfIterations = 0;
 		
-		switch (state)
+		switch (stage)
 		{
 			case 4:
 				beginIndex = 0;
@@ -130,36 +130,36 @@ public class KnockOutSceneScript : MonoBehaviour
 		
 		// Maps each team's position label for this stage to the team; a duplicate label makes Add
 		// throw.
-		Dictionary<string, DBKnockOutTeam> tempDictionary = new Dictionary<string, DBKnockOutTeam>();
+		Dictionary<string, DBKnockOutTeam> teamDictionary = new Dictionary<string, DBKnockOutTeam>();
 		
 		foreach (DBKnockOutTeam team in mKnockOutTeams)
 		{
-			if (state == 4)
+			if (stage == 4)
 			{
 				if (team.State1 != "Eliminated" && team.State1 != string.Empty)
 				{
-					tempDictionary.Add(team.State1, team);
+					teamDictionary.Add(team.State1, team);
 				}
 			}
-			else if (state == 5)
+			else if (stage == 5)
 			{
 				if (team.State2 != "Eliminated" && team.State2 != string.Empty)
 				{
-					tempDictionary.Add(team.State2, team);
+					teamDictionary.Add(team.State2, team);
 				}
 			}
-			else if (state == 6)
+			else if (stage == 6)
 			{
 				if (team.State3 != "Eliminated" && team.State3 != string.Empty)
 				{
-					tempDictionary.Add(team.State3, team);
+					teamDictionary.Add(team.State3, team);
 				}
 			}
-			else if (state == 7)
+			else if (stage == 7)
 			{
 				if (team.State4 != "Eliminated" && team.State4 != string.Empty)
 				{
-					tempDictionary.Add(team.State4, team);
+					teamDictionary.Add(team.State4, team);
 				}
 			}
 		}
@@ -171,10 +171,10 @@ public class KnockOutSceneScript : MonoBehaviour
 			
 			Debug.Log(KnockOutMatchContainer.mKnockOutMatchList[index].Team1 + "--" + KnockOutMatchContainer.mKnockOutMatchList[index].Team2);
 			
-			// Both slot labels must be in tempDictionary, or the lookup throws
+			// Both slot labels must be in teamDictionary, or the lookup throws
 			// KeyNotFoundException.
-			string teamName1 = tempDictionary[KnockOutMatchContainer.mKnockOutMatchList[index].Team1].TeamName;
-			string teamName2 = tempDictionary[KnockOutMatchContainer.mKnockOutMatchList[index].Team2].TeamName;
+			string teamName1 = teamDictionary[KnockOutMatchContainer.mKnockOutMatchList[index].Team1].TeamName;
+			string teamName2 = teamDictionary[KnockOutMatchContainer.mKnockOutMatchList[index].Team2].TeamName;
 			
 			if (teamName1 == GameProperties.team)
 			{

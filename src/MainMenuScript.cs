@@ -36,9 +36,9 @@ public class MainMenuScript : MonoBehaviour {
 		// The music object survives scene loads and the field is static, so coming back to the
 		// main menu reuses the playing track instead of stacking another copy.
 		if (music == null) {
-						GameObject tempMusic = Instantiate (musicPref) as GameObject;
-						DontDestroyOnLoad (tempMusic);
-						music = tempMusic.GetComponent<AudioSource> ();
+						GameObject musicObject = Instantiate (musicPref) as GameObject;
+						DontDestroyOnLoad (musicObject);
+						music = musicObject.GetComponent<AudioSource> ();
 						music.volume = GameProperties.MusicVolume;
 						music.loop = true;
 						music.Play ();
@@ -193,32 +193,32 @@ public class MainMenuScript : MonoBehaviour {
 			}
 		}
 
-		int tempVariable;
+		int randomIndex;
         // Picks an index from 0 to Count-1 and walks the dictionary values to that position. Both
         // picks are independent, so the two teams can be the same.
-        tempVariable = UnityEngine.Random.Range(0, TeamContainer.mTeamDictionary.Count);
-        int tempCounter = 0;
-        foreach (Team tempTeam in TeamContainer.mTeamDictionary.Values)
+        randomIndex = UnityEngine.Random.Range(0, TeamContainer.mTeamDictionary.Count);
+        int teamIndex = 0;
+        foreach (Team team in TeamContainer.mTeamDictionary.Values)
         {
-            if (tempCounter == tempVariable)
+            if (teamIndex == randomIndex)
             {
-                GameProperties.team = tempTeam.mName;
+                GameProperties.team = team.mName;
                 Debug.Log("Own team : "+GameProperties.team);
                 break;
             }
-            tempCounter++;
+            teamIndex++;
         }
-        tempVariable = UnityEngine.Random.Range(0, TeamContainer.mTeamDictionary.Count);
-        tempCounter = 0;
-        foreach (Team tempTeam in TeamContainer.mTeamDictionary.Values)
+        randomIndex = UnityEngine.Random.Range(0, TeamContainer.mTeamDictionary.Count);
+        teamIndex = 0;
+        foreach (Team team in TeamContainer.mTeamDictionary.Values)
         {
-            if (tempCounter == tempVariable)
+            if (teamIndex == randomIndex)
             {
-                GameProperties.opposingTeam = tempTeam.mName;
+                GameProperties.opposingTeam = team.mName;
                 Debug.Log("opposingTeam team : "+GameProperties.opposingTeam);
                 break;
             }
-            tempCounter++;
+            teamIndex++;
         }
         
         GameProperties.BallNumber = UnityEngine.Random.Range(1, 9);

@@ -31,13 +31,13 @@ public class Team {
 
 	}
 
-	public Team(int id, string appName, string fullName, int continentId, int strength, bool host, ContinentForAppearance continentForAppearance = null) {
+	public Team(int id, string name, string shortName, int seed, int difficulty, bool isOfficial, ContinentForAppearance continentForAppearance = null) {
 		mId = id;
-		mName = appName;
-		mShortName = fullName;
-		mSeed = continentId;
-		mDifficulty = strength;
-		mIsOfficial = host;
+		mName = name;
+		mShortName = shortName;
+		mSeed = seed;
+		mDifficulty = difficulty;
+		mIsOfficial = isOfficial;
         mContinentForAppearance = continentForAppearance;
 	}
 

@@ -40,52 +40,52 @@ public class TeamSelectScript : MonoBehaviour {
     {
         int teamCounter = 1;
         // Define spawning position for buttons
-		UIScrollView tempScrollView = mButtonPanel.GetComponent<UIScrollView>();
-		Vector2 tempPosition;
+		UIScrollView buttonPanelScrollView = mButtonPanel.GetComponent<UIScrollView>();
+		Vector2 buttonPosition;
 
 
 		if (GameProperties.isChoosingOpponent) {
 				// In opponent mode the heading sits past the right end of the grid and the view is
 				// shifted left, which brings that end into sight.
-				tempPosition = new Vector2 (tempScrollView.bounds.min.x + 450.0f, 140.0f);						
-				mChooseTexture.transform.localPosition = new Vector3 (tempScrollView.bounds.max.x + 1800, 0, 0);
-				mChooseText.transform.localPosition = new Vector3 (tempScrollView.bounds.max.x + 1800, -23, 0);
-				mScrollView.MoveRelative(new Vector3(-1 * (tempScrollView.bounds.max.x + 1580.0f),0,0));
+				buttonPosition = new Vector2 (buttonPanelScrollView.bounds.min.x + 450.0f, 140.0f);						
+				mChooseTexture.transform.localPosition = new Vector3 (buttonPanelScrollView.bounds.max.x + 1800, 0, 0);
+				mChooseText.transform.localPosition = new Vector3 (buttonPanelScrollView.bounds.max.x + 1800, -23, 0);
+				mScrollView.MoveRelative(new Vector3(-1 * (buttonPanelScrollView.bounds.max.x + 1580.0f),0,0));
 		} else { 
-				tempPosition = new Vector2 (tempScrollView.bounds.min.x + 350.0f, 140.0f);
-				mChooseTexture.transform.localPosition = new Vector3 (tempScrollView.bounds.min.x + 150, 0, 0);
-				mChooseText.transform.localPosition = new Vector3 (tempScrollView.bounds.min.x + 150, -23, 0);
+				buttonPosition = new Vector2 (buttonPanelScrollView.bounds.min.x + 350.0f, 140.0f);
+				mChooseTexture.transform.localPosition = new Vector3 (buttonPanelScrollView.bounds.min.x + 150, 0, 0);
+				mChooseText.transform.localPosition = new Vector3 (buttonPanelScrollView.bounds.min.x + 150, -23, 0);
 		}
 
 
 
 
-		foreach (KeyValuePair<string, Team> tempKeyPair in mSortedTeamDictionary)
+		foreach (KeyValuePair<string, Team> teamPair in mSortedTeamDictionary)
 		{
 
-				GameObject tempButton = NGUITools.AddChild(mButtonPanel , teamButtonPrefab);
-				tempButton.transform.localPosition = new Vector3(tempPosition.x, tempPosition.y, 0);
-				UILabel tempNameLabel = tempButton.transform.Find("Label").GetComponent<UILabel>();
-				tempNameLabel.text = tempKeyPair.Value.mShortName;
+				GameObject teamButton = NGUITools.AddChild(mButtonPanel , teamButtonPrefab);
+				teamButton.transform.localPosition = new Vector3(buttonPosition.x, buttonPosition.y, 0);
+				UILabel nameLabel = teamButton.transform.Find("Label").GetComponent<UILabel>();
+				nameLabel.text = teamPair.Value.mShortName;
 
-				UILabel tempDifLabel = tempButton.transform.Find("DifLabel").GetComponent<UILabel>();
+				UILabel difficultyLabel = teamButton.transform.Find("DifLabel").GetComponent<UILabel>();
 				// Shows difficulty mapped to 50 plus half its value, so 40 becomes 70. This is
 				// integer division if mDifficulty is an int.
-				tempDifLabel.text = (50+tempKeyPair.Value.mDifficulty/2).ToString();
-           		UITexture texture = tempButton.GetComponent<UITexture>();
+				difficultyLabel.text = (50+teamPair.Value.mDifficulty/2).ToString();
+           		UITexture texture = teamButton.GetComponent<UITexture>();
 				// The flag texture is looked up in Resources/Flags by dictionary key, so each key
 				// must match a flag asset's name.
-				texture.mainTexture = (Texture)Resources.Load("Flags/" + tempKeyPair.Key);
+				texture.mainTexture = (Texture)Resources.Load("Flags/" + teamPair.Key);
 
-				tempButton.GetComponent<UIEventListener>().onClick += onTeamClick;
+				teamButton.GetComponent<UIEventListener>().onClick += onTeamClick;
 				
 		
         	// Buttons fill columns of four going down 110 units, then start a new column 120 units
         	// to the right at y 140.
         	if (teamCounter % 4 == 0)
-				tempPosition = new Vector2 (tempPosition.x + 120.0f, 140.0f);
+				buttonPosition = new Vector2 (buttonPosition.x + 120.0f, 140.0f);
 			else
-				tempPosition = new Vector2(tempPosition.x, tempPosition.y - 110.0f);
+				buttonPosition = new Vector2(buttonPosition.x, buttonPosition.y - 110.0f);
             
            teamCounter++;
                 
@@ -108,13 +108,13 @@ public class TeamSelectScript : MonoBehaviour {
     {
         // Takes the first UILabel in the button, which the short-name lookup relies on being the
         // name label and not DifLabel.
-        UILabel tempLabel = buttonClicked.GetComponentInChildren<UILabel>();
+        UILabel nameLabel = buttonClicked.GetComponentInChildren<UILabel>();
         GameProperties.previousLevel = Application.loadedLevelName;
         if (GameProperties.gameMode == "5on5" || GameProperties.gameMode == "arcade" || GameProperties.gameMode == "practice")
         {
             if (GameProperties.isChoosingOpponent == true)
             {
-                GameProperties.opposingTeam = findNameFromShortName(tempLabel.text);
+                GameProperties.opposingTeam = findNameFromShortName(nameLabel.text);
 				GA.API.Design.NewEvent("TeamPicked:Opponent"+GameProperties.opposingTeam);
                 if (GameProperties.gameMode == "5on5" || GameProperties.gameMode == "arcade")
                      Application.LoadLevel("FieldSelectScene");
@@ -125,7 +125,7 @@ public class TeamSelectScript : MonoBehaviour {
             }
             else
             {
-                GameProperties.team = findNameFromShortName(tempLabel.text);
+                GameProperties.team = findNameFromShortName(nameLabel.text);
 				GA.API.Design.NewEvent("TeamPicked:Own"+GameProperties.team);
                 // Reloads this scene so the opponent can be picked next; this assumes
                 // isChoosingOpponent gets switched to true somewhere.
@@ -134,7 +134,7 @@ public class TeamSelectScript : MonoBehaviour {
         }
         else if (GameProperties.gameMode == "tournament")
         {
-            GameProperties.team = findNameFromShortName(tempLabel.text);
+            GameProperties.team = findNameFromShortName(nameLabel.text);
 			GA.API.Design.NewEvent("TeamPicked:Own"+GameProperties.team);
             Application.LoadLevel("GroupsScene");
         }
@@ -146,10 +146,10 @@ public class TeamSelectScript : MonoBehaviour {
     /// </summary>
     private string findNameFromShortName(string shortName)
     {
-        foreach (KeyValuePair<string, Team> temp in TeamContainer.mTeamDictionary)
+        foreach (KeyValuePair<string, Team> teamPair in TeamContainer.mTeamDictionary)
         {
-            if (temp.Value.mShortName == shortName)
-                return temp.Key;
+            if (teamPair.Value.mShortName == shortName)
+                return teamPair.Key;
         }
         return string.Empty;
     }

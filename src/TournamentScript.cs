@@ -92,7 +92,7 @@ public class TournamentScript : MonoBehaviour {
 					tempName.text = kvGroups.Value[i].TeamShortName;
 					// The panel holding the player's team is centered in the scroll view.
 					mPlayerGroup = kvGroups.Key;
-					tempName.color = (Color32)new Color32 (0, 255, 55,255);
+					tempName.color = new Color32 (0, 255, 55,255);
 					mGroupsScrollView.GetComponent<UICenterOnChild>().CenterOn(mGroupPanels[index].transform);
 				}
 				else {
@@ -124,23 +124,23 @@ public class TournamentScript : MonoBehaviour {
 		// Fixtures use mGroupsList (database Id order), not the standings order, because fixture
 		// pairs hold 1-based positions into the group as first stored.
 		foreach (KeyValuePair<string,List<DBTeam>> kvGroups in mGroupsList){
-			int matchLevel = 0;
+			int matchIndex = 0;
 			float offset = 37;
 			// Group panels and GroupContainer keys are matched by position, index+1; this relies
 			// on the dictionary's enumeration order matching the panels list.
 			foreach(KeyValuePair<int,int> kvMatches in GroupContainer.mGroupDictionary[index+1].mFixture){
-				GameObject tempLabelObject = NGUITools.AddChild(mGroupPanels[index], mNameLabelPrefab);
-				tempLabelObject.transform.localScale = new Vector3 (tempLabelObject.transform.localScale.x, tempLabelObject.transform.localScale.y / 2.1f, tempLabelObject.transform.localScale.z);
-				tempLabelObject.transform.localPosition = new Vector3 (tempLabelObject.transform.localPosition.x + 77, tempLabelObject.transform.localPosition.y - matchLevel*13+offset, tempLabelObject.transform.localPosition.z);
+				GameObject tempLabelTeam1NameObject = NGUITools.AddChild(mGroupPanels[index], mNameLabelPrefab);
+				tempLabelTeam1NameObject.transform.localScale = new Vector3 (tempLabelTeam1NameObject.transform.localScale.x, tempLabelTeam1NameObject.transform.localScale.y / 2.1f, tempLabelTeam1NameObject.transform.localScale.z);
+				tempLabelTeam1NameObject.transform.localPosition = new Vector3 (tempLabelTeam1NameObject.transform.localPosition.x + 77, tempLabelTeam1NameObject.transform.localPosition.y - matchIndex*13+offset, tempLabelTeam1NameObject.transform.localPosition.z);
 
-				UILabel tempMatch1 = tempLabelObject.GetComponentInChildren<UILabel> ();
+				UILabel tempMatch1 = tempLabelTeam1NameObject.GetComponentInChildren<UILabel> ();
 				tempMatch1.fontSize = 20;
 
 				string team1 = kvGroups.Value[kvMatches.Key-1].TeamName;
 
 				if(team1 == GameProperties.team) {
 					tempMatch1.text = kvGroups.Value[kvMatches.Key-1].TeamShortName;
-					tempMatch1.color = (Color32)new Color32 (0, 255, 55,255);
+					tempMatch1.color = new Color32 (0, 255, 55,255);
 				}
 				else {
 					tempMatch1.text = kvGroups.Value[kvMatches.Key-1].TeamShortName;
@@ -148,29 +148,29 @@ public class TournamentScript : MonoBehaviour {
 
 				GameObject tempLabelTeam1FlagObject = NGUITools.AddChild(mGroupPanels[index], flagPrefab);
 				tempLabelTeam1FlagObject.transform.localScale = new Vector3 (tempLabelTeam1FlagObject.transform.localScale.x, tempLabelTeam1FlagObject.transform.localScale.y * 0.47f, tempLabelTeam1FlagObject.transform.localScale.z);
-				tempLabelTeam1FlagObject.transform.localPosition = new Vector3 (tempLabelTeam1FlagObject.transform.localPosition.x + 32, tempLabelTeam1FlagObject.transform.localPosition.y - matchLevel*13+offset + 1, tempLabelTeam1FlagObject.transform.localPosition.z);
+				tempLabelTeam1FlagObject.transform.localPosition = new Vector3 (tempLabelTeam1FlagObject.transform.localPosition.x + 32, tempLabelTeam1FlagObject.transform.localPosition.y - matchIndex*13+offset + 1, tempLabelTeam1FlagObject.transform.localPosition.z);
 				
 				UITexture temp1FlagTexture = tempLabelTeam1FlagObject.GetComponent<UITexture> ();
 				temp1FlagTexture.mainTexture = (Texture)Resources.Load ("Flags/"+team1);
 
-				GameObject tempLabelObject2 = NGUITools.AddChild(mGroupPanels[index], mNameLabelPrefab);
-				tempLabelObject2.transform.localScale = new Vector3 (tempLabelObject2.transform.localScale.x, tempLabelObject2.transform.localScale.y / 2.1f, tempLabelObject2.transform.localScale.z);
-				tempLabelObject2.transform.localPosition = new Vector3(tempLabelObject2.transform.localPosition.x + 127 , tempLabelObject2.transform.localPosition.y - matchLevel*13+offset, tempLabelObject2.transform.localPosition.z );
-				UILabel tempVersus = tempLabelObject2.GetComponentInChildren<UILabel>();
-				tempVersus.fontSize = 20;
-				tempVersus.text = "-";
+				GameObject tempLabelGoals1Object = NGUITools.AddChild(mGroupPanels[index], mNameLabelPrefab);
+				tempLabelGoals1Object.transform.localScale = new Vector3 (tempLabelGoals1Object.transform.localScale.x, tempLabelGoals1Object.transform.localScale.y / 2.1f, tempLabelGoals1Object.transform.localScale.z);
+				tempLabelGoals1Object.transform.localPosition = new Vector3(tempLabelGoals1Object.transform.localPosition.x + 127 , tempLabelGoals1Object.transform.localPosition.y - matchIndex*13+offset, tempLabelGoals1Object.transform.localPosition.z );
+				UILabel tempGoals1 = tempLabelGoals1Object.GetComponentInChildren<UILabel>();
+				tempGoals1.fontSize = 20;
+				tempGoals1.text = "-";
 
-				GameObject tempLabelObject3 = NGUITools.AddChild(mGroupPanels[index], mNameLabelPrefab);
-				tempLabelObject3.transform.localScale = new Vector3 (tempLabelObject3.transform.localScale.x, tempLabelObject3.transform.localScale.y / 2.1f, tempLabelObject3.transform.localScale.z);
-				tempLabelObject3.transform.localPosition = new Vector3(tempLabelObject3.transform.localPosition.x + 222  , tempLabelObject3.transform.localPosition.y - matchLevel*13+offset, tempLabelObject3.transform.localPosition.z );
-				UILabel tempMatch2 = tempLabelObject3.GetComponentInChildren<UILabel> ();
+				GameObject tempLabelTeam2NameObject = NGUITools.AddChild(mGroupPanels[index], mNameLabelPrefab);
+				tempLabelTeam2NameObject.transform.localScale = new Vector3 (tempLabelTeam2NameObject.transform.localScale.x, tempLabelTeam2NameObject.transform.localScale.y / 2.1f, tempLabelTeam2NameObject.transform.localScale.z);
+				tempLabelTeam2NameObject.transform.localPosition = new Vector3(tempLabelTeam2NameObject.transform.localPosition.x + 222  , tempLabelTeam2NameObject.transform.localPosition.y - matchIndex*13+offset, tempLabelTeam2NameObject.transform.localPosition.z );
+				UILabel tempMatch2 = tempLabelTeam2NameObject.GetComponentInChildren<UILabel> ();
 				tempMatch2.fontSize = 20;
 
 				string team2 = kvGroups.Value[kvMatches.Value-1].TeamName;
 
 				if(team2 == GameProperties.team) {
 					tempMatch2.text = kvGroups.Value[kvMatches.Value-1].TeamShortName;
-					tempMatch2.color = (Color32)new Color32 (0, 255, 55,255);
+					tempMatch2.color = new Color32 (0, 255, 55,255);
 				}
 				else {
 					tempMatch2.text = kvGroups.Value[kvMatches.Value-1].TeamShortName;
@@ -178,26 +178,26 @@ public class TournamentScript : MonoBehaviour {
 
 				GameObject tempLabelTeam2FlagObject = NGUITools.AddChild(mGroupPanels[index], flagPrefab);
 				tempLabelTeam2FlagObject.transform.localScale = new Vector3 (tempLabelTeam2FlagObject.transform.localScale.x, tempLabelTeam2FlagObject.transform.localScale.y * 0.47f, tempLabelTeam2FlagObject.transform.localScale.z);
-				tempLabelTeam2FlagObject.transform.localPosition = new Vector3(tempLabelTeam2FlagObject.transform.localPosition.x + 267 , tempLabelTeam2FlagObject.transform.localPosition.y - matchLevel*13+offset+ 1, tempLabelTeam2FlagObject.transform.localPosition.z );
+				tempLabelTeam2FlagObject.transform.localPosition = new Vector3(tempLabelTeam2FlagObject.transform.localPosition.x + 267 , tempLabelTeam2FlagObject.transform.localPosition.y - matchIndex*13+offset+ 1, tempLabelTeam2FlagObject.transform.localPosition.z );
 				
 				UITexture temp2FlagTexture = tempLabelTeam2FlagObject.GetComponent<UITexture> ();
 				temp2FlagTexture.mainTexture = (Texture)Resources.Load ("Flags/"+team2);
 
-				GameObject tempLabelObject4 = NGUITools.AddChild(mGroupPanels[index], mNameLabelPrefab);
-				tempLabelObject4.transform.localScale = new Vector3 (tempLabelObject4.transform.localScale.x, tempLabelObject4.transform.localScale.y / 2.1f, tempLabelObject4.transform.localScale.z);
-				tempLabelObject4.transform.localPosition = new Vector3(tempLabelObject4.transform.localPosition.x + 172 , tempLabelObject4.transform.localPosition.y - matchLevel*13+offset, tempLabelObject4.transform.localPosition.z );	
-				UILabel tempMatchScore = tempLabelObject4.GetComponentInChildren<UILabel>();
-				tempMatchScore.fontSize = 20;
-				tempMatchScore.text = "-";
+				GameObject tempLabelGoals2Object = NGUITools.AddChild(mGroupPanels[index], mNameLabelPrefab);
+				tempLabelGoals2Object.transform.localScale = new Vector3 (tempLabelGoals2Object.transform.localScale.x, tempLabelGoals2Object.transform.localScale.y / 2.1f, tempLabelGoals2Object.transform.localScale.z);
+				tempLabelGoals2Object.transform.localPosition = new Vector3(tempLabelGoals2Object.transform.localPosition.x + 172 , tempLabelGoals2Object.transform.localPosition.y - matchIndex*13+offset, tempLabelGoals2Object.transform.localPosition.z );	
+				UILabel tempGoals2 = tempLabelGoals2Object.GetComponentInChildren<UILabel>();
+				tempGoals2.fontSize = 20;
+				tempGoals2.text = "-";
 
 				DBGroupMatch match = findMatch(team1, team2);
 				if(match != null){
-					tempVersus.text = match.Goals1.ToString();
-					tempMatchScore.text = match.Goals2.ToString();
+					tempGoals1.text = match.Goals1.ToString();
+					tempGoals2.text = match.Goals2.ToString();
 				}
-				// Two fixtures per round: matchLevel 0 and 1 map to round 1, 2 and 3 to round 2, 4
+				// Two fixtures per round: matchIndex 0 and 1 map to round 1, 2 and 3 to round 2, 4
 				// and 5 to round 3. Only the round equal to the current stage sets the opponent.
-				if(Mathf.CeilToInt((matchLevel+1) / 2f) == GameProperties.tournamentStage) {
+				if(Mathf.CeilToInt((matchIndex+1) / 2f) == GameProperties.tournamentStage) {
 					if(team1 == GameProperties.team){
 						GameProperties.opposingTeam = team2;
 					}
@@ -205,10 +205,10 @@ public class TournamentScript : MonoBehaviour {
 						GameProperties.opposingTeam = team1;
 					}
 				}
-				matchLevel++;
+				matchIndex++;
 				// After every pair of matches the next round moves down an extra 21 units, which
 				// leaves a visual gap between rounds.
-				if(matchLevel%2 ==0)
+				if(matchIndex%2 ==0)
 					offset -= 21;
 			}
 			index++;
@@ -274,20 +274,20 @@ public class TournamentScript : MonoBehaviour {
 	}
 
 	private void resetOldTournamentData(){
-		string removeTeams = "DELETE FROM Teams";
-		dbManager.Execute (removeTeams);
+		string query = "DELETE FROM Teams";
+		dbManager.Execute (query);
 		
-		removeTeams = "DELETE FROM GroupMatches";
-		dbManager.Execute (removeTeams);
+		query = "DELETE FROM GroupMatches";
+		dbManager.Execute (query);
 		
-		removeTeams = "DELETE FROM Player";
-		dbManager.Execute (removeTeams);
+		query = "DELETE FROM Player";
+		dbManager.Execute (query);
 		
-		removeTeams = "DELETE FROM KnockOutTeams";
-		dbManager.Execute (removeTeams);
+		query = "DELETE FROM KnockOutTeams";
+		dbManager.Execute (query);
 		
-		removeTeams = "DELETE FROM KnockOutMatches";
-		dbManager.Execute (removeTeams);
+		query = "DELETE FROM KnockOutMatches";
+		dbManager.Execute (query);
 
 		GameProperties.tournamentStage = 0;
 	}
@@ -295,44 +295,44 @@ public class TournamentScript : MonoBehaviour {
 	/// Returns whichever team ranks higher. On a complete tie the pick is random, so repeated calls
 	/// can give different answers for the same data.
 	/// </summary>
-	private DBTeam compareTeams(DBTeam team, DBTeam firstTeam){
-		int currentP = team.Points;
-		int firstP = firstTeam.Points;
+	private DBTeam compareTeams(DBTeam team, DBTeam bestTeam){
+		int teamPoints = team.Points;
+		int bestPoints = bestTeam.Points;
 				
-		if(currentP > firstP){
-			firstTeam = team;
+		if(teamPoints > bestPoints){
+			bestTeam = team;
 		}
-		else if(currentP == firstP){
+		else if(teamPoints == bestPoints){
 			// Goal difference example: 5 scored and 3 conceded gives +2, which beats 4 scored and
 			// 3 conceded at +1.
-			if((firstTeam.GoalsFor - firstTeam.GoalsAgainst) < (team.GoalsFor - team.GoalsAgainst)){
-				firstTeam = team;
-			}else if((firstTeam.GoalsFor - firstTeam.GoalsAgainst) == (team.GoalsFor - team.GoalsAgainst)){
-				if(firstTeam.GoalsFor < team.GoalsFor){
-					firstTeam = team;
-				}else if(firstTeam.GoalsFor == team.GoalsFor){
-					int rd = UnityEngine.Random.Range (0, 2);
-					if(rd == 1)
-						firstTeam = team;
+			if((bestTeam.GoalsFor - bestTeam.GoalsAgainst) < (team.GoalsFor - team.GoalsAgainst)){
+				bestTeam = team;
+			}else if((bestTeam.GoalsFor - bestTeam.GoalsAgainst) == (team.GoalsFor - team.GoalsAgainst)){
+				if(bestTeam.GoalsFor < team.GoalsFor){
+					bestTeam = team;
+				}else if(bestTeam.GoalsFor == team.GoalsFor){
+					int coinFlip = UnityEngine.Random.Range (0, 2);
+					if(coinFlip == 1)
+						bestTeam = team;
 				}
 			}
 		}
-		return firstTeam;
+		return bestTeam;
 	}
 	private void getCurrentTeams() {
 
-		string currentTeamsList = "SELECT * FROM Teams ORDER BY Id ASC";
-		List<DBTeam> mList = dbManager.Query<DBTeam>(currentTeamsList);
+		string query = "SELECT * FROM Teams ORDER BY Id ASC";
+		List<DBTeam> teams = dbManager.Query<DBTeam>(query);
 		mGroupsList = new Dictionary<string, List<DBTeam>> ();
 		
 		foreach (KeyValuePair<int, Group> kv in GroupContainer.mGroupDictionary) {
 			mGroupsList[kv.Value.mName] = new List<DBTeam> ();
 		}
 		
-		foreach (var element in mList) {
+		foreach (var team in teams) {
 			// Each team's GroupName must be the name of a group in GroupContainer, or the indexer
 			// throws.
-			mGroupsList[element.GroupName].Add (element);
+			mGroupsList[team.GroupName].Add (team);
 		}
 	}
 
@@ -340,33 +340,33 @@ public class TournamentScript : MonoBehaviour {
 
 		// Matches the rank order used by compareTeams, except that a full tie is broken by Id
 		// rather than at random, so the table shown can differ from the qualifiers chosen.
-		string orderedTeamsList = "SELECT * FROM Teams ORDER BY Points DESC, (GoalsFor-GoalsAgainst) DESC, GoalsFor DESC, Id ASC";
-		List<DBTeam> mList = dbManager.Query<DBTeam>(orderedTeamsList);
+		string query = "SELECT * FROM Teams ORDER BY Points DESC, (GoalsFor-GoalsAgainst) DESC, GoalsFor DESC, Id ASC";
+		List<DBTeam> teams = dbManager.Query<DBTeam>(query);
 		mOrderedGroupsList = new Dictionary<string, List<DBTeam>> ();
 		
 		foreach (KeyValuePair<int, Group> kv in GroupContainer.mGroupDictionary) {
 			mOrderedGroupsList[kv.Value.mName] = new List<DBTeam> ();
 		}
 		
-		foreach (var element in mList) {
-			mOrderedGroupsList[element.GroupName].Add (element);
+		foreach (var team in teams) {
+			mOrderedGroupsList[team.GroupName].Add (team);
 		}
 	}
 
 	private void getPlayedMatches(){
-		string groupMatches = "SELECT * FROM GroupMatches ORDER BY MatchLevel ASC";
-		mPlayedMatches = dbManager.Query<DBGroupMatch>(groupMatches);
+		string query = "SELECT * FROM GroupMatches ORDER BY MatchLevel ASC";
+		mPlayedMatches = dbManager.Query<DBGroupMatch>(query);
 	}
 
 	private void getPlayerInfo() {
-		string playerTable = "SELECT * FROM Player";
-		List<DBPlayer> mList = dbManager.Query<DBPlayer>(playerTable);
+		string query = "SELECT * FROM Player";
+		List<DBPlayer> players = dbManager.Query<DBPlayer>(query);
 		
 		// Assumes the Player table holds at least one row; if it is empty, indexing throws.
-		GameProperties.team = mList[0].CurrentTeam;
-		GameProperties.tournamentStage = mList[0].TournamentStage;
+		GameProperties.team = players[0].CurrentTeam;
+		GameProperties.tournamentStage = players[0].TournamentStage;
 
-		GameProperties.playMode = mList [0].GameType;
+		GameProperties.playMode = players [0].GameType;
 	}
 
 	private DBGroupMatch findMatch(string team1, string team2){
